@@ -76,7 +76,7 @@ namespace WeddingMgntWCF
                             Convert.ToInt32(ocVerification.ParentId), Convert.ToInt32(ocVerification.AdultStatus), ocVerification.DialingCode, ocVerification.Password);
                         break;
                     case "CountryLike":
-                        strOutputI = GetCountryLike(objUser.encryptedJson);
+                        strOutputI = GetCountryLike(ocVerification.SearchString);
                         break;
                     case "MobileOTPGenrate":
                         strOutputI = MobileOTPGenrate(ocVerification.mobileno, ocVerification.DialingCode);
@@ -198,7 +198,7 @@ namespace WeddingMgntWCF
                 string strRetSignup = ocUser.StoreUser(vmobileno, vemailAddress, vFirstName, vLastName, vAddress, 
                    vGenderId, vdob, vParentId, 0, vAdultStatus, vDialingCode, vPassword);
                 if (strRetSignup == string.Empty)
-                    throw new Exception(ocUserAcc.ErrorLog);
+                    throw new Exception(ocUser.ErrorLog);
 
                 return strRetSignup;
             }
@@ -230,8 +230,8 @@ namespace WeddingMgntWCF
             {
                 string MobileOTP = ocUser.MobileOTPGenrate(vMobileNumber, vDialingCode);
                 if (MobileOTP == string.Empty)
-                    if (ocUserAcc.ErrorFlag == true)
-                        throw new Exception(ocUserAcc.ErrorLog);
+                    if (ocUser.ErrorFlag == true)
+                        throw new Exception(ocUser.ErrorLog);
                 return MobileOTP;
             }
             catch (Exception ex)
@@ -311,7 +311,7 @@ namespace WeddingMgntWCF
                 string WeddingJson = ocUser.StoreWeddingInfo(vWeddingName,vWeddingDate,vWeddingBudget,vUserId,vOccName,
                     vEventTypeId);
                 if (WeddingJson == string.Empty)
-                    throw new Exception(ocUserAcc.ErrorLog);
+                    throw new Exception(ocUser.ErrorLog);
                 return WeddingJson;
             }
             catch (Exception ex)
@@ -328,7 +328,7 @@ namespace WeddingMgntWCF
                 string WeddingJson = ocUser.UpdateWeddingInfo(vWedInfoId, vWeddingName, vWeddingDate, vWeddingBudget,
                     vUpdtaedBy , vEventTypeId);
                 if (WeddingJson == string.Empty)
-                    throw new Exception(ocUserAcc.ErrorLog);
+                    throw new Exception(ocUser.ErrorLog);
                 return WeddingJson;
             }
             catch (Exception ex)
@@ -359,7 +359,7 @@ namespace WeddingMgntWCF
                 string UserHashKey = ocUser.UserHashKeyVerify(vUserId, vHashKey);
                 if (UserHashKey == string.Empty)
                     if (ocUser.ErrorFlag == true)
-                        throw new Exception(ocUserAcc.ErrorLog);
+                        throw new Exception(ocUser.ErrorLog);
                 return UserHashKey;
             }
             catch (Exception ex)

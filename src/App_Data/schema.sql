@@ -1,0 +1,107 @@
+-- The wedding back end's database (SQLite), created on first use by Common.SqlHelper.
+-- Dates are stored as text 'yyyy-MM-dd HH:mm:ss'.
+
+-- Users: hosts, partners, guests and companions alike.
+CREATE TABLE UserMaster (
+    UserId INTEGER PRIMARY KEY AUTOINCREMENT,
+    FirstName TEXT, LastName TEXT, Email TEXT, MobileNo TEXT, DialingCode TEXT, Address TEXT,
+    GenderId INTEGER DEFAULT 0, DOB TEXT, ParentId INTEGER DEFAULT 0, AdultStatus INTEGER DEFAULT 1,
+    Password TEXT, OTP TEXT, IsVerified INTEGER DEFAULT 0, HashKey TEXT, UserToken TEXT, ImageName TEXT,
+    IsDeleted INTEGER DEFAULT 0, CreatedBy INTEGER DEFAULT 0, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+
+-- OTPs sent by SMS to a mobile number before sign-up.
+CREATE TABLE MobileOTP (
+    MobileNo TEXT, DialingCode TEXT, OTP TEXT, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP,
+    PRIMARY KEY (MobileNo, DialingCode));
+
+-- A wedding: its id is what the services call AccountId (and EventId in Login, Budget, RSVP and LoveStory).
+CREATE TABLE WeddingInfo (
+    WeddingInfoId INTEGER PRIMARY KEY AUTOINCREMENT,
+    WeddingName TEXT, WeddingDate TEXT, WeddingBudget REAL DEFAULT 0, CurrencyCode TEXT,
+    EventTypeId INTEGER DEFAULT 0, EventSubTypeId INTEGER DEFAULT 0, ImageName TEXT,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP, UpdatedBy INTEGER);
+
+-- The members of a wedding (hosts, partner, guests, companions) with their role, guest type and group.
+CREATE TABLE EventUser (
+    EventUserId INTEGER PRIMARY KEY AUTOINCREMENT,
+    WeddingInfoId INTEGER NOT NULL, UserId INTEGER NOT NULL, RoleId INTEGER NOT NULL,
+    GuestTypeId INTEGER DEFAULT 3, EventGroupId INTEGER DEFAULT 0, ParentId INTEGER DEFAULT 0,
+    FavFlag INTEGER DEFAULT 0, IsDeleted INTEGER DEFAULT 0,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP,
+    UNIQUE (WeddingInfoId, UserId));
+
+-- The occasions of a wedding (OccId).
+CREATE TABLE EventMaster (
+    OccId INTEGER PRIMARY KEY AUTOINCREMENT,
+    WeddingInfoId INTEGER NOT NULL, EventName TEXT, EventDate TEXT, EventTime TEXT, VenueId INTEGER DEFAULT 0,
+    Discription TEXT, ImageName TEXT, Priority INTEGER DEFAULT 0, IsDeleted INTEGER DEFAULT 0,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+
+-- A guest's invitation to an occasion: status (0 pending, 1 attending, 2 not attending, 3 maybe),
+-- invitation sent, menu and drink choice, companions.
+CREATE TABLE OccGuest (
+    OccGuestId INTEGER PRIMARY KEY AUTOINCREMENT,
+    OccId INTEGER NOT NULL, UserId INTEGER NOT NULL, WeddingInfoId INTEGER NOT NULL,
+    GuestStatus INTEGER DEFAULT 0, InvitationStatus INTEGER DEFAULT 0,
+    MenuId INTEGER DEFAULT 0, DrinkId INTEGER DEFAULT 0, CompCount INTEGER DEFAULT 0,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP,
+    UNIQUE (OccId, UserId));
+
+-- Guest groups of a wedding.
+CREATE TABLE EventGroup (
+    EventGroupId INTEGER PRIMARY KEY AUTOINCREMENT,
+    WeddingInfoId INTEGER NOT NULL, GroupName TEXT, IsDeleted INTEGER DEFAULT 0,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+
+-- Error reports sent by the app.
+CREATE TABLE ErrorMessage (
+    ErrorId INTEGER PRIMARY KEY AUTOINCREMENT,
+    Message TEXT, UserId INTEGER, WeddingInfoId INTEGER, RoleId INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+
+-- Reference data.
+CREATE TABLE CountryMaster (CountryId INTEGER PRIMARY KEY, CountryName TEXT, CountryCode TEXT, DialingCode TEXT, CurrencyCode TEXT);
+INSERT INTO CountryMaster VALUES
+ (1, 'Australia', 'AU', '+61', 'AUD'), (2, 'Canada', 'CA', '+1', 'CAD'), (3, 'France', 'FR', '+33', 'EUR'),
+ (4, 'Germany', 'DE', '+49', 'EUR'), (5, 'India', 'IN', '+91', 'INR'), (6, 'Ireland', 'IE', '+353', 'EUR'),
+ (7, 'Italy', 'IT', '+39', 'EUR'), (8, 'Netherlands', 'NL', '+31', 'EUR'), (9, 'New Zealand', 'NZ', '+64', 'NZD'),
+ (10, 'Spain', 'ES', '+34', 'EUR'), (11, 'United Arab Emirates', 'AE', '+971', 'AED'),
+ (12, 'United Kingdom', 'GB', '+44', 'GBP'), (13, 'United States', 'US', '+1', 'USD');
+
+CREATE TABLE EventTypeMaster (EventTypeId INTEGER PRIMARY KEY, EventTypeName TEXT);
+INSERT INTO EventTypeMaster VALUES (1, 'Wedding'), (2, 'Engagement'), (3, 'Anniversary'), (4, 'Birthday');
+
+CREATE TABLE RoleMaster (RoleId INTEGER PRIMARY KEY, RoleName TEXT);
+INSERT INTO RoleMaster VALUES (1, 'Host'), (2, 'Partner'), (3, 'Guest');
+
+CREATE TABLE GuestTypeMaster (GuestTypeId INTEGER PRIMARY KEY, GuestTypeName TEXT);
+INSERT INTO GuestTypeMaster VALUES (1, 'Bride'), (2, 'Groom'), (3, 'Guest'), (4, 'Companion');
+
+CREATE TABLE ModuleMaster (ModuleId INTEGER PRIMARY KEY, ModuleName TEXT, Priority INTEGER);
+INSERT INTO ModuleMaster VALUES
+ (1, 'Events', 1), (2, 'Guests', 2), (3, 'Tables', 3), (4, 'Tasks', 4), (5, 'Budget', 5),
+ (6, 'Vendors', 6), (7, 'Photo Albums', 7), (8, 'RSVP', 8), (9, 'Love Story', 9), (10, 'Save the Date', 10);
+
+CREATE TABLE FunctionMaster (FunctionId INTEGER PRIMARY KEY, ModuleId INTEGER, FunctionName TEXT);
+INSERT INTO FunctionMaster VALUES
+ (1, 1, 'View'), (2, 1, 'Add'), (3, 1, 'Edit'), (4, 1, 'Delete'),
+ (5, 2, 'View'), (6, 2, 'Add'), (7, 2, 'Edit'), (8, 2, 'Delete'),
+ (9, 3, 'View'), (10, 3, 'Add'), (11, 3, 'Edit'), (12, 3, 'Delete'),
+ (13, 4, 'View'), (14, 4, 'Add'), (15, 4, 'Edit'), (16, 4, 'Delete'),
+ (17, 5, 'View'), (18, 5, 'Add'), (19, 5, 'Edit'), (20, 5, 'Delete'),
+ (21, 6, 'View'), (22, 6, 'Add'), (23, 6, 'Edit'), (24, 6, 'Delete'),
+ (25, 7, 'View'), (26, 7, 'Add'), (27, 7, 'Edit'), (28, 7, 'Delete'),
+ (29, 8, 'View'), (30, 8, 'Add'), (31, 8, 'Edit'), (32, 8, 'Delete'),
+ (33, 9, 'View'), (34, 9, 'Add'), (35, 9, 'Edit'), (36, 9, 'Delete'),
+ (37, 10, 'View'), (38, 10, 'Add'), (39, 10, 'Edit'), (40, 10, 'Delete');
+
+-- What each role may do: hosts and partners everything, guests view events, guests, albums,
+-- love story and save the date, and add photos.
+CREATE TABLE RoleFunction (RoleId INTEGER, FunctionId INTEGER, PRIMARY KEY (RoleId, FunctionId));
+INSERT INTO RoleFunction SELECT 1, FunctionId FROM FunctionMaster;
+INSERT INTO RoleFunction SELECT 2, FunctionId FROM FunctionMaster;
+INSERT INTO RoleFunction VALUES (3, 1), (3, 5), (3, 25), (3, 26), (3, 33), (3, 37);
+
+CREATE TABLE TaskCategoryMaster (TaskCatId INTEGER PRIMARY KEY, CategoryName TEXT);
+INSERT INTO TaskCategoryMaster VALUES
+ (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Decoration'), (5, 'Photography'), (6, 'Music'),
+ (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');

@@ -1,0 +1,109 @@
+using System;
+using System.Configuration;
+using System.Data;
+using System.IO;
+using System.Web;
+using Mono.Data.Sqlite;
+using Newtonsoft.Json;
+
+namespace Common
+{
+    /// <summary>
+    /// Runs parameterised SQL ("?" marks the arguments, in order) against the SQLite database
+    /// named by the DatabasePath appSetting, created on first use from App_Data/schema.sql,
+    /// and turns rows into the services' answer {"success":"1","data":[...]}.
+    /// </summary>
+    public static class SqlHelper
+    {
+        private static readonly object sync = new object();
+        private static string connectionString;
+
+        private static SqliteConnection Open()
+        {
+            if (connectionString == null)
+            {
+                string root = HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory;
+                string path = Path.Combine(root, ConfigurationManager.AppSettings["DatabasePath"]);
+                bool create = !File.Exists(path);
+                connectionString = "Data Source=" + path;
+                if (create)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    using (SqliteConnection con = new SqliteConnection(connectionString))
+                    {
+                        con.Open();
+                        Command(con, File.ReadAllText(Path.Combine(root, "App_Data/schema.sql"))).ExecuteNonQuery();
+                    }
+                }
+            }
+            SqliteConnection connection = new SqliteConnection(connectionString);
+            connection.Open();
+            return connection;
+        }
+
+        private static SqliteCommand Command(SqliteConnection con, string sql, params object[] args)
+        {
+            SqliteCommand cmd = con.CreateCommand();
+            cmd.CommandText = sql;
+            foreach (object arg in args)
+                cmd.Parameters.Add(new SqliteParameter
+                {
+                    Value = arg is DateTime ? ((DateTime)arg).ToString("yyyy-MM-dd HH:mm:ss") : arg ?? DBNull.Value
+                });
+            return cmd;
+        }
+
+        public static DataTable Query(string sql, params object[] args)
+        {
+            lock (sync)
+                using (SqliteConnection con = Open())
+                using (IDataReader reader = Command(con, sql, args).ExecuteReader())
+                {
+                    DataTable table = new DataTable();
+                    table.Load(reader);
+                    return table;
+                }
+        }
+
+        /// <summary>Runs the statements and answers how many rows they changed.</summary>
+        public static int Execute(string sql, params object[] args)
+        {
+            lock (sync)
+                using (SqliteConnection con = Open())
+                    return Command(con, sql, args).ExecuteNonQuery();
+        }
+
+        /// <summary>Answers the first column of the first row, or null.</summary>
+        public static object Scalar(string sql, params object[] args)
+        {
+            lock (sync)
+                using (SqliteConnection con = Open())
+                {
+                    object value = Command(con, sql, args).ExecuteScalar();
+                    return value == DBNull.Value ? null : value;
+                }
+        }
+
+        /// <summary>Runs an INSERT and answers the new row's id.</summary>
+        public static int Insert(string sql, params object[] args)
+        {
+            return Convert.ToInt32(Scalar(sql + "; SELECT last_insert_rowid();", args));
+        }
+
+        /// <summary>The rows of a query as a success answer.</summary>
+        public static string Json(string sql, params object[] args)
+        {
+            return Success(Query(sql, args));
+        }
+
+        public static string Success(object data)
+        {
+            return JsonConvert.SerializeObject(new { success = "1", data = data });
+        }
+
+        public static string Fail(string reason)
+        {
+            return JsonConvert.SerializeObject(new { success = "0", data = reason });
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.ServiceModel;
+
+namespace WeddingMgntWCF
+{
+    [ServiceContract]
+    public interface IwcfChats
+    {
+    }
+}
