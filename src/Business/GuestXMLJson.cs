@@ -4,32 +4,15 @@ using Common;
 namespace Guest
 {
     /// <summary>Guests of a wedding: members, invitations, companions, groups.</summary>
-    public class GuestXMLJson
+    public class GuestXMLJson : BusinessBase
     {
-        public bool ErrorFlag;
-        public string ErrorLog;
-
-        private string Error(Exception ex)
-        {
-            ErrorFlag = true;
-            ErrorLog = ex.Message;
-            return string.Empty;
-        }
-
         /// <summary>The wedding's member of that guest type (bride or groom) with that phone number; empty when there is none.</summary>
         public string CheckBrideGroomDetails(int vWeddingInfoId, string vPhoneNumber, int vGuestTypeId)
         {
-            try
-            {
-                return SqlHelper.Json("SELECT u.UserId, u.FirstName, u.LastName, u.Email, u.MobileNo, u.DialingCode, eu.RoleId, eu.GuestTypeId " +
-                    "FROM EventUser eu JOIN UserMaster u ON u.UserId = eu.UserId " +
-                    "WHERE eu.WeddingInfoId = ? AND u.MobileNo = ? AND eu.GuestTypeId = ? AND eu.IsDeleted = 0",
-                    vWeddingInfoId, vPhoneNumber, vGuestTypeId);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            return Run(() => SqlHelper.Json("SELECT u.UserId, u.FirstName, u.LastName, u.Email, u.MobileNo, u.DialingCode, eu.RoleId, eu.GuestTypeId " +
+                "FROM EventUser eu JOIN UserMaster u ON u.UserId = eu.UserId " +
+                "WHERE eu.WeddingInfoId = ? AND u.MobileNo = ? AND eu.GuestTypeId = ? AND eu.IsDeleted = 0",
+                vWeddingInfoId, vPhoneNumber, vGuestTypeId));
         }
     }
 }

@@ -4,37 +4,16 @@ using Common;
 namespace AccountUsers
 {
     /// <summary>The country lists of sign-up.</summary>
-    public class UserAccountJson
+    public class UserAccountJson : BusinessBase
     {
-        public bool ErrorFlag;
-        public string ErrorLog;
-
         public string GetCountryListJson()
         {
-            try
-            {
-                return SqlHelper.Json("SELECT * FROM CountryMaster ORDER BY CountryName");
-            }
-            catch (Exception ex)
-            {
-                ErrorFlag = true;
-                ErrorLog = ex.Message;
-                return string.Empty;
-            }
+            return Run(() => SqlHelper.Json("SELECT * FROM CountryMaster ORDER BY CountryName"));
         }
 
         public string GetCountryLikeJson(string vCountry)
         {
-            try
-            {
-                return SqlHelper.Json("SELECT * FROM CountryMaster WHERE CountryName LIKE ? ORDER BY CountryName", vCountry + "%");
-            }
-            catch (Exception ex)
-            {
-                ErrorFlag = true;
-                ErrorLog = ex.Message;
-                return string.Empty;
-            }
+            return Run(() => SqlHelper.Json("SELECT * FROM CountryMaster WHERE CountryName LIKE ? ORDER BY CountryName", vCountry + "%"));
         }
     }
 }

@@ -7,20 +7,10 @@ using Common;
 namespace UserMaster
 {
     /// <summary>Users: sign-up, OTPs, log-in, forgotten password, and the user's weddings.</summary>
-    public class UserJson
+    public class UserJson : BusinessBase
     {
-        public bool ErrorFlag;
-        public string ErrorLog;
-
         private const string UserColumns =
             "UserId, FirstName, LastName, Email, MobileNo, DialingCode, Address, GenderId, DOB, AdultStatus, ImageName";
-
-        private string Error(Exception ex)
-        {
-            ErrorFlag = true;
-            ErrorLog = ex.Message;
-            return string.Empty;
-        }
 
         private static string Hash(string password)
         {
@@ -37,7 +27,7 @@ namespace UserMaster
         public string StoreUser(string vMobileNo, string vEmail, string vFirstName, string vLastName, string vAddress,
             int vGenderId, DateTime vDob, int vParentId, int vCreatedBy, int vAdultStatus, string vDialingCode, string vPassword)
         {
-            try
+            return Run(() =>
             {
                 if (SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE Email = ? AND IsVerified = 1", vEmail) != null)
                     return SqlHelper.Fail("Email already registered");
@@ -54,17 +44,13 @@ namespace UserMaster
                         vMobileNo, vFirstName, vLastName, vAddress, vGenderId, vDob, vAdultStatus, vDialingCode, Hash(vPassword), otp, userId);
                 clsComman.SendMail(vEmail, "Your wedding app verification code", "Your verification code is " + otp);
                 return SqlHelper.Success(Convert.ToInt32(userId));
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         /// <summary>Checks the e-mailed OTP and verifies the user, with the details the app sends again.</summary>
         public string UserOTPVerify(int vUserId, string vOTP, string vEmail, string vFirstName, string vLastName, int vCreatedBy, string vPassword)
         {
-            try
+            return Run(() =>
             {
                 if (SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE UserId = ? AND OTP = ?", vUserId, vOTP) == null)
                     return SqlHelper.Fail("Invalid OTP");
@@ -72,48 +58,36 @@ namespace UserMaster
                     "FirstName = COALESCE(?, FirstName), LastName = COALESCE(?, LastName), Password = COALESCE(?, Password) WHERE UserId = ?",
                     vEmail, vFirstName, vLastName, vPassword == null ? null : Hash(vPassword), vUserId);
                 return SqlHelper.Json("SELECT " + UserColumns + " FROM UserMaster WHERE UserId = ?", vUserId);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         /// <summary>Sends an OTP by SMS to the mobile number.</summary>
         public string MobileOTPGenrate(string vMobileNo, string vDialingCode)
         {
-            try
+            return Run(() =>
             {
                 string otp = NewOTP();
                 SqlHelper.Execute("INSERT OR REPLACE INTO MobileOTP (MobileNo, DialingCode, OTP) VALUES (?,?,?)", vMobileNo, vDialingCode, otp);
                 clsComman.SendSMS(vDialingCode + vMobileNo, "Your wedding app verification code is " + otp);
                 return SqlHelper.Success("OTP sent");
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         /// <summary>Checks the SMS OTP; answers the users already registered with that number.</summary>
         public string MobileOTPVerify(string vMobileNo, string vOTP, string vDialingCode)
         {
-            try
+            return Run(() =>
             {
                 if (SqlHelper.Execute("DELETE FROM MobileOTP WHERE MobileNo = ? AND DialingCode = ? AND OTP = ?", vMobileNo, vDialingCode, vOTP) == 0)
                     return SqlHelper.Fail("Invalid OTP");
                 return SqlHelper.Json("SELECT " + UserColumns + " FROM UserMaster WHERE MobileNo = ? AND DialingCode = ?", vMobileNo, vDialingCode);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         /// <summary>Logs in with e-mail and password: the user's details and a new HashKey.</summary>
         public string UserPasswordVerify(string vEmail, string vPassword)
         {
-            try
+            return Run(() =>
             {
                 object userId = SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE Email = ? AND Password = ? AND IsVerified = 1",
                     vEmail, Hash(vPassword));
@@ -121,42 +95,27 @@ namespace UserMaster
                     return SqlHelper.Fail("Invalid email or password");
                 SqlHelper.Execute("UPDATE UserMaster SET HashKey = ? WHERE UserId = ?", Guid.NewGuid().ToString("N"), userId);
                 return SqlHelper.Json("SELECT " + UserColumns + ", HashKey FROM UserMaster WHERE UserId = ?", userId);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         public string UserHashKeyVerify(int vUserId, string vHashKey)
         {
-            try
+            return Run(() =>
             {
                 DataTable user = SqlHelper.Query("SELECT " + UserColumns + " FROM UserMaster WHERE UserId = ? AND HashKey = ?", vUserId, vHashKey);
                 return user.Rows.Count == 0 ? SqlHelper.Fail("Invalid hash key") : SqlHelper.Success(user);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         public string StoreUserToken(int vUserId, string vToken)
         {
-            try
-            {
-                return SqlHelper.Success(SqlHelper.Execute("UPDATE UserMaster SET UserToken = ? WHERE UserId = ?", vToken, vUserId));
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE UserMaster SET UserToken = ? WHERE UserId = ?", vToken, vUserId)));
         }
 
         /// <summary>Mails an OTP for a forgotten password; answers the user's id.</summary>
         public string SendOTPForget(string vEmail)
         {
-            try
+            return Run(() =>
             {
                 object userId = SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE Email = ? AND IsVerified = 1", vEmail);
                 if (userId == null)
@@ -165,55 +124,33 @@ namespace UserMaster
                 SqlHelper.Execute("UPDATE UserMaster SET OTP = ? WHERE UserId = ?", otp, userId);
                 clsComman.SendMail(vEmail, "Your wedding app password reset code", "Your password reset code is " + otp);
                 return SqlHelper.Success(Convert.ToInt32(userId));
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         public string UserOTPVerifyForget(int vUserId, string vOTP)
         {
-            try
+            return Run(() =>
             {
                 if (SqlHelper.Execute("UPDATE UserMaster SET OTP = NULL WHERE UserId = ? AND OTP = ?", vUserId, vOTP) == 0)
                     return SqlHelper.Fail("Invalid OTP");
                 return SqlHelper.Success(vUserId);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         public string StoreUserPasswordForget(int vUserId, string vPassword)
         {
-            try
-            {
-                return SqlHelper.Success(SqlHelper.Execute("UPDATE UserMaster SET Password = ? WHERE UserId = ?", Hash(vPassword), vUserId));
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE UserMaster SET Password = ? WHERE UserId = ?", Hash(vPassword), vUserId)));
         }
 
         public string GetWeddingInfo(int vWeddingInfoId)
         {
-            try
-            {
-                return SqlHelper.Json("SELECT * FROM WeddingInfo WHERE WeddingInfoId = ?", vWeddingInfoId);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            return Run(() => SqlHelper.Json("SELECT * FROM WeddingInfo WHERE WeddingInfoId = ?", vWeddingInfoId));
         }
 
         /// <summary>Creates the wedding with its first occasion; the user becomes its host.</summary>
         public string StoreWeddingInfo(string vWeddingName, DateTime vWeddingDate, double vWeddingBudget, int vUserId, string vOccName, int vEventTypeId)
         {
-            try
+            return Run(() =>
             {
                 int weddingId = SqlHelper.Insert("INSERT INTO WeddingInfo (WeddingName, WeddingDate, WeddingBudget, EventTypeId, CreatedBy) " +
                     "VALUES (?,?,?,?,?)", vWeddingName, vWeddingDate, vWeddingBudget, vEventTypeId, vUserId);
@@ -222,53 +159,28 @@ namespace UserMaster
                     SqlHelper.Execute("INSERT INTO EventMaster (WeddingInfoId, EventName, EventDate, Priority, CreatedBy) VALUES (?,?,?,1,?)",
                         weddingId, vOccName, vWeddingDate, vUserId);
                 return SqlHelper.Success(weddingId);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            });
         }
 
         public string UpdateWeddingInfo(int vWeddingInfoId, string vWeddingName, DateTime vWeddingDate, double vWeddingBudget, int vUpdatedBy, int vEventTypeId)
         {
-            try
-            {
-                return SqlHelper.Success(SqlHelper.Execute("UPDATE WeddingInfo SET WeddingName = ?, WeddingDate = ?, WeddingBudget = ?, " +
-                    "UpdatedBy = ?, EventTypeId = ? WHERE WeddingInfoId = ?",
-                    vWeddingName, vWeddingDate, vWeddingBudget, vUpdatedBy, vEventTypeId, vWeddingInfoId));
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE WeddingInfo SET WeddingName = ?, WeddingDate = ?, WeddingBudget = ?, " +
+                "UpdatedBy = ?, EventTypeId = ? WHERE WeddingInfoId = ?",
+                vWeddingName, vWeddingDate, vWeddingBudget, vUpdatedBy, vEventTypeId, vWeddingInfoId)));
         }
 
         /// <summary>The weddings the user belongs to, with the user's role in each.</summary>
         public string GetUserEvent(int vUserId)
         {
-            try
-            {
-                return SqlHelper.Json("SELECT w.*, eu.RoleId, r.RoleName FROM EventUser eu JOIN WeddingInfo w ON w.WeddingInfoId = eu.WeddingInfoId " +
-                    "JOIN RoleMaster r ON r.RoleId = eu.RoleId WHERE eu.UserId = ? AND eu.IsDeleted = 0 ORDER BY w.WeddingDate", vUserId);
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            return Run(() => SqlHelper.Json("SELECT w.*, eu.RoleId, r.RoleName FROM EventUser eu JOIN WeddingInfo w ON w.WeddingInfoId = eu.WeddingInfoId " +
+                "JOIN RoleMaster r ON r.RoleId = eu.RoleId WHERE eu.UserId = ? AND eu.IsDeleted = 0 ORDER BY w.WeddingDate", vUserId));
         }
 
         /// <summary>Stores an error report from the app.</summary>
         public string GetErrorMessage(string vMessage, int vUserId, int vWeddingInfoId, int vRoleId)
         {
-            try
-            {
-                return SqlHelper.Success(SqlHelper.Insert("INSERT INTO ErrorMessage (Message, UserId, WeddingInfoId, RoleId) VALUES (?,?,?,?)",
-                    vMessage, vUserId, vWeddingInfoId, vRoleId));
-            }
-            catch (Exception ex)
-            {
-                return Error(ex);
-            }
+            return Run(() => SqlHelper.Success(SqlHelper.Insert("INSERT INTO ErrorMessage (Message, UserId, WeddingInfoId, RoleId) VALUES (?,?,?,?)",
+                vMessage, vUserId, vWeddingInfoId, vRoleId)));
         }
     }
 }
