@@ -34,11 +34,11 @@ CREATE TABLE EventUser (
 CREATE TABLE EventMaster (
     OccId INTEGER PRIMARY KEY AUTOINCREMENT,
     WeddingInfoId INTEGER NOT NULL, EventName TEXT, EventDate TEXT, EventTime TEXT, VenueId INTEGER DEFAULT 0,
-    Discription TEXT, ImageName TEXT, Priority INTEGER DEFAULT 0, IsDeleted INTEGER DEFAULT 0,
+    Discription TEXT, ImageName TEXT, Priority INTEGER DEFAULT 0, MenuLock INTEGER DEFAULT 0, IsDeleted INTEGER DEFAULT 0,
     CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
 
--- A guest's invitation to an occasion: status (0 pending, 1 attending, 2 not attending, 3 maybe),
--- invitation sent, menu and drink choice, companions.
+-- A guest's invitation to an occasion: GuestStatus (0 pending, 1 attending, 2 not attending, 3 maybe),
+-- InvitationStatus (0 not sent, 1 sent), the chosen OccMenu and OccDrink ids, the number of companions.
 CREATE TABLE OccGuest (
     OccGuestId INTEGER PRIMARY KEY AUTOINCREMENT,
     OccId INTEGER NOT NULL, UserId INTEGER NOT NULL, WeddingInfoId INTEGER NOT NULL,
@@ -52,6 +52,48 @@ CREATE TABLE EventGroup (
     EventGroupId INTEGER PRIMARY KEY AUTOINCREMENT,
     WeddingInfoId INTEGER NOT NULL, GroupName TEXT, IsDeleted INTEGER DEFAULT 0,
     CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+
+-- The menus and drinks an occasion offers (named per occasion; MenuId/DrinkId the type they came from, 0 for none).
+-- Status 1 valid, 0 marked invalid.
+CREATE TABLE OccMenu (
+    OccMenuId INTEGER PRIMARY KEY AUTOINCREMENT, OccId INTEGER NOT NULL, MenuId INTEGER DEFAULT 0, MenuName TEXT,
+    Status INTEGER DEFAULT 1, IsDeleted INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+CREATE TABLE OccDrink (
+    OccDrinkId INTEGER PRIMARY KEY AUTOINCREMENT, OccId INTEGER NOT NULL, DrinkId INTEGER DEFAULT 0, DrinkName TEXT,
+    Status INTEGER DEFAULT 1, IsDeleted INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+
+-- The tables of an occasion (optionally for one group; HeadFlag 1 for the head table) and their chairs
+-- (UserId 0 when the chair is free).
+CREATE TABLE OccTable (
+    OccTableId INTEGER PRIMARY KEY AUTOINCREMENT, OccId INTEGER NOT NULL, WeddingInfoId INTEGER NOT NULL,
+    TableTypeId INTEGER DEFAULT 1, TableName TEXT, NoOfChair INTEGER DEFAULT 0, EventGroupId INTEGER DEFAULT 0,
+    HeadFlag INTEGER DEFAULT 0, IsDeleted INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+CREATE TABLE OccChair (
+    ChairId INTEGER PRIMARY KEY AUTOINCREMENT, OccTableId INTEGER NOT NULL, ChairNo INTEGER NOT NULL, UserId INTEGER DEFAULT 0);
+
+-- Photo albums of a wedding (optionally of one occasion), who may see each and what they may do there,
+-- and the photos (Status 1 published, 0 waiting for the host's approval).
+CREATE TABLE PhotoAlbum (
+    AlbumId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, OccId INTEGER DEFAULT 0, AlbumName TEXT,
+    CoverImage TEXT, IsDeleted INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+CREATE TABLE AlbumAccess (
+    AlbumId INTEGER NOT NULL, UserId INTEGER NOT NULL, PhotoLike INTEGER DEFAULT 1, PhotoComment INTEGER DEFAULT 1,
+    PhotoUpload INTEGER DEFAULT 1, PRIMARY KEY (AlbumId, UserId));
+CREATE TABLE AlbumPhoto (
+    AlbumPhotoId INTEGER PRIMARY KEY AUTOINCREMENT, AlbumId INTEGER NOT NULL, PhotoName TEXT, Status INTEGER DEFAULT 1,
+    IsDeleted INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+
+-- RSVP templates of a wedding, the schedules that send them (ScheduleStatus 0 waiting, 1 sent)
+-- and the occasions and guests each schedule asks.
+CREATE TABLE RSVPEventTemp (
+    EventTempId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, RSVPTemplate TEXT, Flag INTEGER DEFAULT 0,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+CREATE TABLE RSVPSchedule (
+    RSVPSchId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, EventTempId INTEGER DEFAULT 0,
+    RSVPTemplate TEXT, RSVPJson TEXT, ScheduleType INTEGER DEFAULT 0, ReminderFlag INTEGER DEFAULT 0,
+    ScheduleStatus INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+CREATE TABLE RSVPScheduleGuest (
+    RSVPSchId INTEGER NOT NULL, OccId INTEGER NOT NULL, UserId INTEGER NOT NULL, PRIMARY KEY (RSVPSchId, OccId, UserId));
 
 -- Error reports sent by the app.
 CREATE TABLE ErrorMessage (
@@ -69,6 +111,29 @@ INSERT INTO CountryMaster VALUES
 
 CREATE TABLE EventTypeMaster (EventTypeId INTEGER PRIMARY KEY, EventTypeName TEXT);
 INSERT INTO EventTypeMaster VALUES (1, 'Wedding'), (2, 'Engagement'), (3, 'Anniversary'), (4, 'Birthday');
+
+-- Subtypes of an event type, and the occasions each subtype starts with (EntityType 1 a main occasion, 2 an extra one)
+-- with their default image in DefaultOccImages/.
+CREATE TABLE EventSubTypeMaster (EventSubTypeId INTEGER PRIMARY KEY, EventTypeId INTEGER, EventSubTypeName TEXT);
+INSERT INTO EventSubTypeMaster VALUES
+ (1, 1, 'Christian'), (2, 1, 'Hindu'), (3, 1, 'Civil'), (4, 2, 'Engagement party'), (5, 3, 'Anniversary party'), (6, 4, 'Birthday party');
+CREATE TABLE OccasionMaster (OccasionMasterId INTEGER PRIMARY KEY, EventSubTypeId INTEGER, OccName TEXT, EntityType INTEGER, DefaultImage TEXT);
+INSERT INTO OccasionMaster VALUES
+ (1, 1, 'Ceremony', 1, 'ceremony.png'), (2, 1, 'Reception', 1, 'reception.png'), (3, 1, 'Rehearsal dinner', 2, 'dinner.png'),
+ (4, 2, 'Mehndi', 1, 'mehndi.png'), (5, 2, 'Sangeet', 1, 'party.png'), (6, 2, 'Ceremony', 1, 'ceremony.png'), (7, 2, 'Reception', 1, 'reception.png'),
+ (8, 3, 'Ceremony', 1, 'ceremony.png'), (9, 3, 'Reception', 1, 'reception.png'), (10, 4, 'Party', 1, 'party.png'),
+ (11, 5, 'Party', 1, 'party.png'), (12, 6, 'Party', 1, 'party.png');
+
+CREATE TABLE MenuTypeMaster (MenuId INTEGER PRIMARY KEY, MenuName TEXT);
+INSERT INTO MenuTypeMaster VALUES (1, 'Meat'), (2, 'Fish'), (3, 'Vegetarian'), (4, 'Vegan'), (5, 'Children''s menu');
+CREATE TABLE DrinkTypeMaster (DrinkId INTEGER PRIMARY KEY, DrinkName TEXT);
+INSERT INTO DrinkTypeMaster VALUES (1, 'Red wine'), (2, 'White wine'), (3, 'Beer'), (4, 'Soft drinks'), (5, 'Champagne');
+CREATE TABLE TableTypeMaster (TableTypeId INTEGER PRIMARY KEY, TableTypeName TEXT, MaxChairs INTEGER);
+INSERT INTO TableTypeMaster VALUES (1, 'Round', 10), (2, 'Rectangle', 12), (3, 'Square', 8), (4, 'Head table', 20);
+CREATE TABLE BudgetItemMaster (ItemId INTEGER PRIMARY KEY, ItemName TEXT);
+INSERT INTO BudgetItemMaster VALUES
+ (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Flowers and decoration'), (5, 'Photography'), (6, 'Music'),
+ (7, 'Stationery'), (8, 'Rings'), (9, 'Transport'), (10, 'Honeymoon'), (11, 'Other');
 
 CREATE TABLE RoleMaster (RoleId INTEGER PRIMARY KEY, RoleName TEXT);
 INSERT INTO RoleMaster VALUES (1, 'Host'), (2, 'Partner'), (3, 'Guest');
