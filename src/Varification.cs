@@ -41,14 +41,14 @@ namespace WeddingMgntWCF
         public string BuildingName { get; set; }
         public string BuildingRoad { get; set; }
         public string CallFlag { get; set; }
-        public string CapFrom { get; set; }
-        public string CapTo { get; set; }
+        public int CapFrom { get; set; }
+        public int CapTo { get; set; }
         public string CapacityIds { get; set; }
         public string ChairId { get; set; }
         public string ChairsIds { get; set; }
         public string ChairsPerTable { get; set; }
         public string ColorName { get; set; }
-        public string CommentId { get; set; }
+        public int CommentId { get; set; }
         public string CompCount { get; set; }
         public string CompanyName { get; set; }
         public string ContactNo { get; set; }
@@ -70,7 +70,7 @@ namespace WeddingMgntWCF
         public string Email { get; set; }
         public string EntityType { get; set; }
         public string EventDate { get; set; }
-        public string EventGroupId { get; set; }
+        public int EventGroupId { get; set; }
         public string EventId { get; set; }
         public string EventIds { get; set; }
         public string EventName { get; set; }
@@ -83,7 +83,7 @@ namespace WeddingMgntWCF
         public string FStatus { get; set; }
         public string FirstName { get; set; }
         public int Flag { get; set; }
-        public string FromDate { get; set; }
+        public DateTime FromDate { get; set; }
         public string FromMonth { get; set; }
         public string FromYear { get; set; }
         public string Function { get; set; }
@@ -115,7 +115,7 @@ namespace WeddingMgntWCF
         public string Locality { get; set; }
         public string Logitude { get; set; }
         public string MOrderBy { get; set; }
-        public string MWFlag { get; set; }
+        public int MWFlag { get; set; }
         public string Menu { get; set; }
         public string MenuIds { get; set; }
         public string MenuName { get; set; }
@@ -123,12 +123,12 @@ namespace WeddingMgntWCF
         public string ModuleId { get; set; }
         public string NTableId { get; set; }
         public string NewChairNo { get; set; }
-        public string NoOfChair { get; set; }
+        public int NoOfChair { get; set; }
         public string NoOfTable { get; set; }
         public string Note { get; set; }
         public string NotiTypeId { get; set; }
         public string OTP { get; set; }
-        public int OccId { get; set; }
+        public string OccId { get; set; }
         public string OccIds { get; set; }
         public string OccName { get; set; }
         public string OccTableId { get; set; }
@@ -153,15 +153,15 @@ namespace WeddingMgntWCF
         public string PostTown { get; set; }
         public int RSVPSchId { get; set; }
         public string RemFlag { get; set; }
-        public string RemindDate { get; set; }
-        public string RemindMe { get; set; }
-        public string RoleId { get; set; }
+        public DateTime RemindDate { get; set; }
+        public DateTime RemindMe { get; set; }
+        public int RoleId { get; set; }
         public int STDId { get; set; }
         public string ScheduleType { get; set; }
         public string SearchString { get; set; }
-        public string Status { get; set; }
+        public int Status { get; set; }
         public string TStatus { get; set; }
-        public string TWDFlag { get; set; }
+        public int TWDFlag { get; set; }
         public string TableIds { get; set; }
         public string TableLike { get; set; }
         public string TableName { get; set; }
@@ -172,10 +172,10 @@ namespace WeddingMgntWCF
         public string TaskIds { get; set; }
         public string TaskName { get; set; }
         public string TaskPriority { get; set; }
-        public string TaskTime { get; set; }
+        public DateTime TaskTime { get; set; }
         public string Text { get; set; }
         public string Title { get; set; }
-        public string ToDate { get; set; }
+        public DateTime ToDate { get; set; }
         public string ToMonth { get; set; }
         public string ToYear { get; set; }
         public string UnpaidAmount { get; set; }
@@ -256,10 +256,10 @@ namespace WeddingMgntWCF
                 {
                     PropertyInfo property = GetType().GetProperty(item.Name,
                         BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-                    if (property == null || item.Value.Type == JTokenType.Null)
-                        continue;
                     string value = item.Value is JValue ? Convert.ToString(((JValue)item.Value).Value) : item.Value.ToString(Formatting.None);
-                    property.SetValue(this, property.PropertyType == typeof(int) ? (object)Convert.ToInt32(value) : value);
+                    if (property == null || item.Value.Type == JTokenType.Null || (value == "" && property.PropertyType != typeof(string)))
+                        continue;
+                    property.SetValue(this, Convert.ChangeType(value, property.PropertyType));
                 }
                 return true;
             }
