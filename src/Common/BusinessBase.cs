@@ -4,7 +4,7 @@ namespace Common
 {
     /// <summary>
     /// What every business class shares: on an exception a method sets ErrorFlag and ErrorLog
-    /// and answers string.Empty, which is what the services check.
+    /// and answers string.Empty (false where it answers bool), which is what the services check.
     /// </summary>
     public abstract class BusinessBase
     {
@@ -22,6 +22,20 @@ namespace Common
                 ErrorFlag = true;
                 ErrorLog = ex.Message;
                 return string.Empty;
+            }
+        }
+
+        protected bool Run(Func<bool> work)
+        {
+            try
+            {
+                return work();
+            }
+            catch (Exception ex)
+            {
+                ErrorFlag = true;
+                ErrorLog = ex.Message;
+                return false;
             }
         }
     }
