@@ -32,7 +32,8 @@ namespace Common
                     using (SqliteConnection con = new SqliteConnection(connectionString))
                     {
                         con.Open();
-                        Command(con, File.ReadAllText(Path.Combine(root, "App_Data/schema.sql"))).ExecuteNonQuery();
+                        using (SqliteCommand cmd = Command(con, File.ReadAllText(Path.Combine(root, "App_Data/schema.sql"))))
+                            cmd.ExecuteNonQuery();
                     }
                 }
             }
@@ -57,9 +58,13 @@ namespace Common
         {
             lock (sync)
                 using (SqliteConnection con = Open())
-                using (IDataReader reader = Command(con, sql, args).ExecuteReader())
+                using (SqliteCommand cmd = Command(con, sql, args))
+                using (IDataReader reader = cmd.ExecuteReader())
                 {
+                    // Loaded without the key constraints that Mono's reader schema reports (each column of a
+                    // composite key as unique, NOT NULL for a LEFT JOIN's missing row).
                     DataTable table = new DataTable();
+                    new DataSet { EnforceConstraints = false }.Tables.Add(table);
                     table.Load(reader);
                     return table;
                 }
@@ -70,7 +75,8 @@ namespace Common
         {
             lock (sync)
                 using (SqliteConnection con = Open())
-                    return Command(con, sql, args).ExecuteNonQuery();
+                using (SqliteCommand cmd = Command(con, sql, args))
+                    return cmd.ExecuteNonQuery();
         }
 
         /// <summary>Answers the first column of the first row, or null.</summary>
@@ -78,8 +84,9 @@ namespace Common
         {
             lock (sync)
                 using (SqliteConnection con = Open())
+                using (SqliteCommand cmd = Command(con, sql, args))
                 {
-                    object value = Command(con, sql, args).ExecuteScalar();
+                    object value = cmd.ExecuteScalar();
                     return value == DBNull.Value ? null : value;
                 }
         }
