@@ -25,7 +25,7 @@ namespace Common
                 string root = HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory;
                 string path = Path.Combine(root, ConfigurationManager.AppSettings["DatabasePath"]);
                 bool create = !File.Exists(path);
-                connectionString = "Data Source=" + path;
+                connectionString = "Data Source=" + path + ";Enlist=N";
                 if (create)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(path));
