@@ -170,3 +170,26 @@ CREATE TABLE TaskCategoryMaster (TaskCatId INTEGER PRIMARY KEY, CategoryName TEX
 INSERT INTO TaskCategoryMaster VALUES
  (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Decoration'), (5, 'Photography'), (6, 'Music'),
  (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');
+
+-- Budget, RSVP and love story
+-- A wedding's own budget categories sit beside the shared ones (WeddingInfoId 0); each has a chart colour.
+ALTER TABLE BudgetItemMaster ADD COLUMN WeddingInfoId INTEGER DEFAULT 0;
+ALTER TABLE BudgetItemMaster ADD COLUMN ColorName TEXT;
+UPDATE BudgetItemMaster SET ColorName = substr('#E57373#F06292#BA68C8#7986CB#4FC3F7#4DB6AC#81C784#FFD54F#FF8A65#A1887F#90A4AE', ItemId * 7 - 6, 7);
+-- Budget lines of a wedding: estimate, actual cost, and what was unpaid when stored (before the payments below).
+CREATE TABLE Budget (
+    BudgetId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, ItemId INTEGER, BudgetName TEXT,
+    BudgetAmount REAL DEFAULT 0, ActualAmount REAL DEFAULT 0, UnpaidAmount REAL DEFAULT 0, Note TEXT, PaymentReminderDate TEXT,
+    IsDeleted INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP, UpdatedBy INTEGER);
+-- Payments of a budget line (PaymentStatus 1 paid, 0 due; ReminderFlag 1 to be reminded).
+CREATE TABLE BudgetPayment (
+    BPaymentId INTEGER PRIMARY KEY AUTOINCREMENT, BudgetId INTEGER NOT NULL, WeddingInfoId INTEGER NOT NULL, PaymentName TEXT,
+    BAmount REAL DEFAULT 0, BDateOfPayment TEXT, BPayMethod INTEGER DEFAULT 0, PaymentStatus INTEGER DEFAULT 0, ReminderFlag INTEGER DEFAULT 0,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP, UpdatedBy INTEGER);
+-- A follow-up RSVP schedule (a reminder) names the schedule it follows.
+ALTER TABLE RSVPSchedule ADD COLUMN ParentId INTEGER DEFAULT 0;
+-- The couple's love story entries, in Priority order; PublishStatus 1 shows one to guests.
+CREATE TABLE LoveStory (
+    LSMId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, Title TEXT, Description TEXT, ImageName TEXT,
+    PublishStatus INTEGER DEFAULT 0, Priority INTEGER DEFAULT 0, IsDeleted INTEGER DEFAULT 0,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP, UpdatedBy INTEGER);
