@@ -30,7 +30,7 @@ namespace WeddingMgntWCF
                 if (!Result) { if (ocVerification.ErrorFlag) { throw new Exception("CheckAndValidateJson" + ocVerification.ErrorLog); } else { throw new Exception("Unknown Exception in CheckAndValidateJson"); } }
                 switch (ocVerification.Function)
                 {
-                    case "GetRSVPTemplateColumn": strResult = this.GetRSVPTemplateColumn(ocVerification.OccId + "", ocVerification.AccountId);
+                    case "GetRSVPTemplateColumn": strResult = this.GetRSVPTemplateColumn(ocVerification.OccId, ocVerification.AccountId);
                         break;
                     case "StoreRSVPEventTemp": strResult = this.StoreRSVPEventTemp(ocVerification.AccountId, ocVerification.cComment, Convert.ToInt32(ocVerification.UserId), ocVerification.Flag);
                         break;
