@@ -170,3 +170,40 @@ CREATE TABLE TaskCategoryMaster (TaskCatId INTEGER PRIMARY KEY, CategoryName TEX
 INSERT INTO TaskCategoryMaster VALUES
  (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Decoration'), (5, 'Photography'), (6, 'Music'),
  (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');
+
+-- tasks and vendors
+-- A wedding's tasks (TaskDate NULL for a task without a date; AssignToId the member's UserId, 0 for nobody).
+CREATE TABLE TaskMgnt (
+    TaskId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, TaskName TEXT, TaskPriority INTEGER DEFAULT 0,
+    TaskDate TEXT, TaskTime TEXT, TaskCatId INTEGER DEFAULT 0, Note TEXT, AssignToId INTEGER DEFAULT 0, IsDone INTEGER DEFAULT 0,
+    RemindMe TEXT, RemindDate TEXT, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP, UpdatedBy INTEGER);
+-- Vendors' accounts (IsVerified once the mailed OTP is checked; CapacityId a CapacityMaster range).
+CREATE TABLE VendorMaster (
+    VendorId INTEGER PRIMARY KEY AUTOINCREMENT, CompanyName TEXT, FirstName TEXT, LastName TEXT, Website TEXT, Email TEXT,
+    Address TEXT, MobileNo TEXT, CountryCode TEXT, CategoryId INTEGER, CapacityId INTEGER DEFAULT 0, Password TEXT, OTP TEXT,
+    IsVerified INTEGER DEFAULT 0, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+-- A vendor's address and map point.
+CREATE TABLE VendorAddress (
+    VendorId INTEGER PRIMARY KEY, BuildingName TEXT, BuildingRoad TEXT, Locality TEXT, CountryId INTEGER, PostTown TEXT,
+    PostCode TEXT, Longitude REAL, Latitude REAL);
+-- Dates ('yyyy-MM-dd') a vendor is available.
+CREATE TABLE VendorAvail (VendorId INTEGER NOT NULL, AvailDate TEXT NOT NULL, PRIMARY KEY (VendorId, AvailDate));
+-- A vendor's images, files Vendor/{VendorId}/{ImageName}, shown by ImageOrder (wcfImageUpload's StoreVendorImg fills it).
+CREATE TABLE VendorImage (
+    VendorImageId INTEGER PRIMARY KEY AUTOINCREMENT, VendorId INTEGER NOT NULL, ImageName TEXT, ImageOrder INTEGER DEFAULT 0,
+    CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+-- The vendors a wedding has added (IsBooked 1 once booked).
+CREATE TABLE EventVendor (
+    WeddingInfoId INTEGER NOT NULL, CategoryId INTEGER NOT NULL, VendorId INTEGER NOT NULL, IsBooked INTEGER DEFAULT 0,
+    CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP, PRIMARY KEY (WeddingInfoId, VendorId));
+-- Vendor categories (the app sends them as TaskCatId: ids 1-10 match TaskCategoryMaster's).
+CREATE TABLE VendorCategoryMaster (CategoryId INTEGER PRIMARY KEY, CategoryName TEXT);
+INSERT INTO VendorCategoryMaster VALUES
+ (1, 'Venues'), (2, 'Caterers'), (3, 'Bridal and formal wear'), (4, 'Florists and decorators'), (5, 'Photographers'),
+ (6, 'Bands and DJs'), (7, 'Stationers'), (8, 'Cars and transport'), (9, 'Travel agents'), (10, 'Other'), (11, 'Cakes'),
+ (12, 'Hair and make-up');
+CREATE TABLE CapacityMaster (CapacityId INTEGER PRIMARY KEY, CapacityName TEXT, CapFrom INTEGER, CapTo INTEGER);
+INSERT INTO CapacityMaster VALUES
+ (1, 'Up to 50', 1, 50), (2, '51 to 100', 51, 100), (3, '101 to 200', 101, 200), (4, '201 to 500', 201, 500), (5, 'Over 500', 501, 100000);
+CREATE TABLE ImageTypeMaster (ImageTypeId INTEGER PRIMARY KEY, ImageTypeName TEXT);
+INSERT INTO ImageTypeMaster VALUES (1, 'Logo'), (2, 'Cover'), (3, 'Gallery');

@@ -70,7 +70,7 @@ namespace WeddingMgntWCF
                 switch (ocVerification.Function)
                 {
                     case "StoreTaskMgnt":
-                        callFuncReturn = StoreTaskMgnt(ocVerification.TaskName, Convert.ToInt32(ocVerification.TaskPriority), Convert.ToDateTime(ocVerification.TaskDate), Convert.ToInt32(ocVerification.TaskCatId), ocVerification.Note, Convert.ToInt32(ocVerification.AssignToId), Convert.ToInt32(ocVerification.IsDone), Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.AccountId),ocVerification.RemindMe,ocVerification.TaskTime,ocVerification.RemindDate,physicalpath);
+                        callFuncReturn = StoreTaskMgnt(ocVerification.TaskName, Convert.ToInt32(ocVerification.TaskPriority), Convert.ToDateTime(ocVerification.TaskDate), Convert.ToInt32(ocVerification.TaskCatId), ocVerification.Note, Convert.ToInt32(ocVerification.AssignToId), Convert.ToInt32(ocVerification.IsDone), Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.AccountId),Convert.ToDateTime(ocVerification.RemindMe),Convert.ToDateTime(ocVerification.TaskTime),Convert.ToDateTime(ocVerification.RemindDate),physicalpath);
                         break;
                     case "GetTaskDetails":
                         callFuncReturn = GetTaskDetails(Convert.ToInt32(ocVerification.FromMonth), Convert.ToInt32(ocVerification.ToMonth), Convert.ToInt32(ocVerification.FromYear), Convert.ToInt32(ocVerification.ToYear), Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.TStatus), Convert.ToInt32(ocVerification.Limit), Convert.ToInt32(ocVerification.PageNo));
@@ -88,7 +88,7 @@ namespace WeddingMgntWCF
                         callFuncReturn=CreateCalender(Convert.ToInt32(ocVerification.AccountId));
                         break;
                     case "UpdateTaskMgnt":                        
-                        callFuncReturn = UpdateTaskMgnt(Convert.ToInt32(ocVerification.TaskId), ocVerification.TaskName, Convert.ToInt32(ocVerification.TaskPriority), Convert.ToDateTime(ocVerification.TaskDate), Convert.ToInt32(ocVerification.TaskCatId), ocVerification.Note, Convert.ToInt32(ocVerification.AssignToId), Convert.ToInt32(ocVerification.IsDone), Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.AccountId), ocVerification.RemindMe, ocVerification.TaskTime, ocVerification.RemindDate,physicalpath);
+                        callFuncReturn = UpdateTaskMgnt(Convert.ToInt32(ocVerification.TaskId), ocVerification.TaskName, Convert.ToInt32(ocVerification.TaskPriority), Convert.ToDateTime(ocVerification.TaskDate), Convert.ToInt32(ocVerification.TaskCatId), ocVerification.Note, Convert.ToInt32(ocVerification.AssignToId), Convert.ToInt32(ocVerification.IsDone), Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.AccountId), Convert.ToDateTime(ocVerification.RemindMe), Convert.ToDateTime(ocVerification.TaskTime), Convert.ToDateTime(ocVerification.RemindDate),physicalpath);
                         break;
                     case "DeleteTaskMgnt":
                         callFuncReturn = DeleteTaskMgnt(Convert.ToInt32(ocVerification.TaskId), Convert.ToInt32(ocVerification.AccountId));
@@ -112,7 +112,7 @@ namespace WeddingMgntWCF
                         callFuncReturn = GetMonthlyTaskDetails(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.TStatus), ocVerification.SearchString, Convert.ToInt32(ocVerification.Limit), Convert.ToInt32(ocVerification.PageNo), Convert.ToInt32(ocVerification.UserId));
                         break;
                     case "GetTaskDetailsRange":
-                        callFuncReturn = GetTaskDetailsRange(ocVerification.FromDate.Date, ocVerification.ToDate.Date, Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.TStatus), Convert.ToInt32(ocVerification.Limit), Convert.ToInt32(ocVerification.PageNo), Convert.ToInt32(ocVerification.UserId));
+                        callFuncReturn = GetTaskDetailsRange(Convert.ToDateTime(ocVerification.FromDate).Date, Convert.ToDateTime(ocVerification.ToDate).Date, Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.TStatus), Convert.ToInt32(ocVerification.Limit), Convert.ToInt32(ocVerification.PageNo), Convert.ToInt32(ocVerification.UserId));
                         break;
                     case "GetTaskWithoutDate":
                         callFuncReturn = GetTaskWithoutDate(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.TStatus));
@@ -124,7 +124,7 @@ namespace WeddingMgntWCF
                         callFuncReturn = GetMonthlyTaskDetailsUser(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.TStatus), ocVerification.SearchString, Convert.ToInt32(ocVerification.UserId),Convert.ToInt32(ocVerification.Limit), Convert.ToInt32(ocVerification.PageNo));
                         break;
                     case "GetTaskFilterAllData":
-                        callFuncReturn = GetTaskFilterAllData(ocVerification.FromDate.Date, ocVerification.ToDate.Date, Convert.ToInt32(ocVerification.TStatus), Convert.ToInt32(ocVerification.Limit), Convert.ToInt32(ocVerification.PageNo), Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.AccountId),Convert.ToInt32(ocVerification.RoleId),ocVerification.TWDFlag,ocVerification.SearchString);
+                        callFuncReturn = GetTaskFilterAllData(Convert.ToDateTime(ocVerification.FromDate).Date, Convert.ToDateTime(ocVerification.ToDate).Date, Convert.ToInt32(ocVerification.TStatus), Convert.ToInt32(ocVerification.Limit), Convert.ToInt32(ocVerification.PageNo), Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.AccountId),Convert.ToInt32(ocVerification.RoleId),Convert.ToInt32(ocVerification.TWDFlag),ocVerification.SearchString);
                         break;
 
                     case "GetVendorByCateId":
@@ -149,7 +149,7 @@ namespace WeddingMgntWCF
                         callFuncReturn = GetVendorDetailsById(Convert.ToInt32(ocVerification.VenueId), Convert.ToInt32(ocVerification.TaskCatId), Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.UserId));
                         break;
                     case "GetVendorsList":
-                        callFuncReturn = GetVendorsList(Convert.ToInt32(ocVerification.TaskCatId),Convert.ToInt32(ocVerification.AccountId),Convert.ToInt32(ocVerification.UserId),ocVerification.CapFrom,ocVerification.CapTo);
+                        callFuncReturn = GetVendorsList(Convert.ToInt32(ocVerification.TaskCatId),Convert.ToInt32(ocVerification.AccountId),Convert.ToInt32(ocVerification.UserId),Convert.ToInt32(ocVerification.CapFrom),Convert.ToInt32(ocVerification.CapTo));
                         break;
                     case "GetCapacityMaster":
                         callFuncReturn = GetCapacityMaster();
@@ -197,7 +197,7 @@ namespace WeddingMgntWCF
                         callFuncReturn = DeleteVendorImage(Convert.ToInt32(ocVerification.VendorId), Convert.ToInt32(ocVerification.ImagePart));
                         break;
                     case "SearchVendorLogiLati":
-                        callFuncReturn = SearchVendorLogiLati(Convert.ToString(ocVerification.Logitude), Convert.ToString(ocVerification.Latitude),Convert.ToInt32(ocVerification.SearchString), Convert.ToInt32(ocVerification.TaskCatId), Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.UserId), ocVerification.CapFrom, ocVerification.CapTo); 
+                        callFuncReturn = SearchVendorLogiLati(Convert.ToString(ocVerification.Logitude), Convert.ToString(ocVerification.Latitude),Convert.ToInt32(ocVerification.SearchString), Convert.ToInt32(ocVerification.TaskCatId), Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.CapFrom), Convert.ToInt32(ocVerification.CapTo)); 
                         break;
                     case "StoreVendorAvail":
                         callFuncReturn = StoreVendorAvail(Convert.ToInt32(ocVerification.VendorId), Convert.ToDateTime(ocVerification.FromDate));
