@@ -9,7 +9,7 @@ namespace WeddingTests
     {
         // A key a call leaves out keeps its value from the call before (see report), so every call names these.
         static readonly JObject Defaults = JObject.FromObject(new { Limit = 0, PageNo = 0, TWDFlag = 0, RoleId = 0, SearchString = "", TStatus = 2,
-            TaskDate = "1900-01-01", FromDate = "1900-01-01", ToDate = "1900-01-01", CapFrom = 0, CapTo = 0, UserId = 0, AssignToId = 0, TaskCatId = 0 });
+            TaskDate = "1900-01-01", TaskTime = "1900-01-01", FromDate = "1900-01-01", ToDate = "1900-01-01", CapFrom = 0, CapTo = 0, UserId = 0, AssignToId = 0, TaskCatId = 0 });
 
         static JObject Call(string function, object request)
         {

@@ -172,7 +172,7 @@ INSERT INTO TaskCategoryMaster VALUES
  (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');
 
 -- tasks and vendors
--- A wedding's tasks (TaskDate NULL for a task without a date; AssignToId the member's UserId, 0 for nobody).
+-- A wedding's tasks (TaskDate NULL for a task without a date, TaskTime 'HH:mm'; AssignToId the member's UserId, 0 for nobody).
 CREATE TABLE TaskMgnt (
     TaskId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, TaskName TEXT, TaskPriority INTEGER DEFAULT 0,
     TaskDate TEXT, TaskTime TEXT, TaskCatId INTEGER DEFAULT 0, Note TEXT, AssignToId INTEGER DEFAULT 0, IsDone INTEGER DEFAULT 0,

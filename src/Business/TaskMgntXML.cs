@@ -62,6 +62,12 @@ namespace TaskMaster
             return vDate.Year <= 1900 ? null : (object)vDate;
         }
 
+        /// <summary>A time of day as "HH:mm"; none when nothing (or midnight of a date before 1901) is sent.</summary>
+        private static object Time(DateTime vTime)
+        {
+            return vTime.Year <= 1900 && vTime.TimeOfDay == TimeSpan.Zero ? null : vTime.ToString("HH:mm");
+        }
+
         /// <summary>Dated tasks grouped by month: [{"Month":"yyyy-MM","Tasks":[...]}].</summary>
         private static string ByMonth(DataTable tasks)
         {
@@ -95,7 +101,7 @@ namespace TaskMaster
             {
                 int taskId = SqlHelper.Insert("INSERT INTO TaskMgnt (WeddingInfoId, TaskName, TaskPriority, TaskDate, TaskCatId, Note, AssignToId, IsDone, " +
                     "RemindMe, TaskTime, RemindDate, CreatedBy) VALUES (?,?,?,?,?,?,?,?,?,?,?,?)", vAccountId, vTaskName, vTaskPriority, D(vTaskDate),
-                    vTaskCatId, vNote, vAssignToId, vIsDone, D(vRemindMe), D(vTaskTime), D(vRemindDate), vUserId);
+                    vTaskCatId, vNote, vAssignToId, vIsDone, D(vRemindMe), Time(vTaskTime), D(vRemindDate), vUserId);
                 Notify(vPath, vAssignToId, "New task", vTaskName);
                 return SqlHelper.Success(taskId);
             });
@@ -109,7 +115,7 @@ namespace TaskMaster
             {
                 int changed = SqlHelper.Execute("UPDATE TaskMgnt SET TaskName = ?, TaskPriority = ?, TaskDate = ?, TaskCatId = ?, Note = ?, AssignToId = ?, " +
                     "IsDone = ?, UpdatedBy = ?, RemindMe = ?, TaskTime = ?, RemindDate = ? WHERE TaskId = ? AND WeddingInfoId = ?", vTaskName, vTaskPriority,
-                    D(vTaskDate), vTaskCatId, vNote, vAssignToId, vIsDone, vUpdatedBy, D(vRemindMe), D(vTaskTime), D(vRemindDate), vTaskId, vAccountId);
+                    D(vTaskDate), vTaskCatId, vNote, vAssignToId, vIsDone, vUpdatedBy, D(vRemindMe), Time(vTaskTime), D(vRemindDate), vTaskId, vAccountId);
                 if (changed > 0)
                     Notify(vPath, vAssignToId, "Task updated", vTaskName);
                 return SqlHelper.Success(changed);
@@ -236,9 +242,12 @@ namespace TaskMaster
             {
                 StringBuilder ics = new StringBuilder("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//WeddingMgnt//Tasks//EN\r\n");
                 foreach (DataRow task in Tasks(vAccountId, Dated, A(), -1).Rows)
+                {
+                    string day = task["TaskDate"].ToString().Substring(0, 10).Replace("-", "");
                     ics.Append("BEGIN:VEVENT\r\nUID:task" + task["TaskId"] + "@wedding\r\nDTSTAMP:" + DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'") +
-                        "\r\nDTSTART;VALUE=DATE:" + task["TaskDate"].ToString().Substring(0, 10).Replace("-", "") + "\r\nSUMMARY:" + Ics(task["TaskName"]) +
-                        "\r\nDESCRIPTION:" + Ics(task["Note"]) + "\r\nEND:VEVENT\r\n");
+                        "\r\nDTSTART" + (task["TaskTime"] is string ? ":" + day + "T" + task["TaskTime"].ToString().Replace(":", "") + "00" : ";VALUE=DATE:" + day) +
+                        "\r\nSUMMARY:" + Ics(task["TaskName"]) + "\r\nDESCRIPTION:" + Ics(task["Note"]) + "\r\nEND:VEVENT\r\n");
+                }
                 string folder = Path.Combine(HttpRuntime.AppDomainAppPath, "Calendar");
                 Directory.CreateDirectory(folder);
                 File.WriteAllText(Path.Combine(folder, "Wedding" + vAccountId + ".ics"), ics.Append("END:VCALENDAR\r\n").ToString());
