@@ -48,7 +48,7 @@ namespace WeddingMgntWCF
         public string ChairsIds { get; set; }
         public string ChairsPerTable { get; set; }
         public string ColorName { get; set; }
-        public string CommentId { get; set; }
+        public int CommentId { get; set; }
         public string CompCount { get; set; }
         public string CompanyName { get; set; }
         public string ContactNo { get; set; }
@@ -70,7 +70,7 @@ namespace WeddingMgntWCF
         public string Email { get; set; }
         public string EntityType { get; set; }
         public string EventDate { get; set; }
-        public string EventGroupId { get; set; }
+        public int EventGroupId { get; set; }
         public string EventId { get; set; }
         public string EventIds { get; set; }
         public string EventName { get; set; }
@@ -115,7 +115,7 @@ namespace WeddingMgntWCF
         public string Locality { get; set; }
         public string Logitude { get; set; }
         public string MOrderBy { get; set; }
-        public string MWFlag { get; set; }
+        public int MWFlag { get; set; }
         public string Menu { get; set; }
         public string MenuIds { get; set; }
         public string MenuName { get; set; }
@@ -123,12 +123,12 @@ namespace WeddingMgntWCF
         public string ModuleId { get; set; }
         public string NTableId { get; set; }
         public string NewChairNo { get; set; }
-        public string NoOfChair { get; set; }
+        public int NoOfChair { get; set; }
         public string NoOfTable { get; set; }
         public string Note { get; set; }
         public string NotiTypeId { get; set; }
         public string OTP { get; set; }
-        public int OccId { get; set; }
+        public string OccId { get; set; }
         public string OccIds { get; set; }
         public string OccName { get; set; }
         public string OccTableId { get; set; }
@@ -155,11 +155,11 @@ namespace WeddingMgntWCF
         public string RemFlag { get; set; }
         public string RemindDate { get; set; }
         public string RemindMe { get; set; }
-        public string RoleId { get; set; }
+        public int RoleId { get; set; }
         public int STDId { get; set; }
         public string ScheduleType { get; set; }
         public string SearchString { get; set; }
-        public string Status { get; set; }
+        public int Status { get; set; }
         public string TStatus { get; set; }
         public string TWDFlag { get; set; }
         public string TableIds { get; set; }
@@ -246,11 +246,16 @@ namespace WeddingMgntWCF
             }
         }
 
-        /// <summary>Reads each key of the request JSON into the property of that name; arrays and objects stay JSON text.</summary>
+        /// <summary>
+        /// Reads each key of the request JSON into the property of that name (the others are cleared, as the service
+        /// object serves several requests); arrays and objects stay JSON text.
+        /// </summary>
         public bool CheckAndValidateJson(string json)
         {
             try
             {
+                foreach (PropertyInfo property in GetType().GetProperties())
+                    property.SetValue(this, property.PropertyType == typeof(int) ? (object)0 : null);
                 JsonReader reader = new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None };
                 foreach (JProperty item in JObject.Load(reader).Properties())
                 {

@@ -170,3 +170,25 @@ CREATE TABLE TaskCategoryMaster (TaskCatId INTEGER PRIMARY KEY, CategoryName TEX
 INSERT INTO TaskCategoryMaster VALUES
  (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Decoration'), (5, 'Photography'), (6, 'Music'),
  (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');
+
+-- Events: venues, dress codes, save the date
+-- Venues the app offers; StoreEventDetails adds the ones a user types in.
+CREATE TABLE VenueMaster (VenueId INTEGER PRIMARY KEY AUTOINCREMENT, VenueName TEXT, VenueAddress TEXT, CreatedBy INTEGER DEFAULT 0);
+INSERT INTO VenueMaster (VenueName, VenueAddress) VALUES
+ ('The Grand Hotel', '1 King''s Road, London'), ('Rosewood Manor', 'Manor Lane, Oxford'), ('St Mary''s Church', 'Church Street, Bath'),
+ ('Lakeside Gardens', '12 Lake Drive, Windermere'), ('City Hall', 'Town Square, Manchester');
+-- Dress codes, and the ones each occasion asks for.
+CREATE TABLE DressCodeMaster (DressCodeId INTEGER PRIMARY KEY, DressCodeName TEXT);
+INSERT INTO DressCodeMaster VALUES (1, 'Black tie'), (2, 'Formal'), (3, 'Cocktail'), (4, 'Smart casual'), (5, 'Casual'), (6, 'Traditional');
+CREATE TABLE OccDressCode (OccId INTEGER NOT NULL, DressCodeId INTEGER NOT NULL, PRIMARY KEY (OccId, DressCodeId));
+-- Save-the-date templates (BaseSTDId) with their layout JSON.
+CREATE TABLE SaveTheDateMaster (BaseSTDId INTEGER PRIMARY KEY, STDName TEXT, STDJson TEXT);
+INSERT INTO SaveTheDateMaster VALUES
+ (1, 'Classic', '{"background":"#ffffff","font":"Serif","color":"#333333","title":"Save the Date"}'),
+ (2, 'Floral', '{"background":"#fdf0f4","font":"Script","color":"#b03060","title":"Save Our Date"}'),
+ (3, 'Modern', '{"background":"#202020","font":"Sans","color":"#f0c040","title":"Save the Date"}');
+-- A wedding's save-the-date cards (STDId): the image file in SaveTheDate/<WeddingInfoId>/, the template it started from,
+-- its current layout JSON, and the favourite and selected (one per wedding) flags.
+CREATE TABLE EventSTD (
+    STDId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, BaseSTDId INTEGER DEFAULT 0, FileName TEXT,
+    STDJson TEXT, FavFlag INTEGER DEFAULT 0, SelectFlag INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
