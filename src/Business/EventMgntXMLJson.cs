@@ -349,7 +349,7 @@ namespace Event
         /// <summary>The weddings that the user with this mobile number (with or without dialing code) belongs to.</summary>
         public string GetUserEventList(string vMobileNumber)
         {
-            return Run(() => SqlHelper.Json("SELECT w.WeddingInfoId, w.WeddingName, w.WeddingDate, w.ImageName, eu.UserId, eu.RoleId, eu.GuestTypeId " +
+            return Run(() => SqlHelper.Json("SELECT eu.WeddingInfoId, w.WeddingName, w.WeddingDate, w.ImageName, eu.UserId, eu.RoleId, eu.GuestTypeId " +
                 "FROM UserMaster u JOIN EventUser eu ON eu.UserId = u.UserId AND eu.IsDeleted = 0 JOIN WeddingInfo w ON w.WeddingInfoId = eu.WeddingInfoId " +
                 "WHERE ? IN (u.MobileNo, IFNULL(u.DialingCode, '') || u.MobileNo) ORDER BY w.WeddingDate", vMobileNumber ?? ""));
         }
@@ -403,7 +403,7 @@ namespace Event
 
         public string GetOccDressCode(int vOccId)
         {
-            return Run(() => SqlHelper.Json("SELECT o.OccId, d.DressCodeId, d.DressCodeName FROM OccDressCode o " +
+            return Run(() => SqlHelper.Json("SELECT o.OccId, o.DressCodeId, d.DressCodeName FROM OccDressCode o " +
                 "JOIN DressCodeMaster d ON d.DressCodeId = o.DressCodeId WHERE o.OccId = ? ORDER BY d.DressCodeId", vOccId));
         }
 
@@ -670,7 +670,7 @@ namespace Event
         {
             return SqlHelper.Json("SELECT u.UserId, u.FirstName, u.LastName, u.Email, u.MobileNo, u.DialingCode, u.ImageName, eu.RoleId, eu.GuestTypeId, " +
                 "eu.EventGroupId, eu.ParentId, og.GuestStatus, og.InvitationStatus, og.MenuId, m.MenuName, og.DrinkId, d.DrinkName, og.CompCount, " +
-                "c.OccTableId, t.TableName, c.ChairNo FROM OccGuest og JOIN UserMaster u ON u.UserId = og.UserId " +
+                "t.OccTableId, t.TableName, c.ChairNo FROM OccGuest og JOIN UserMaster u ON u.UserId = og.UserId " +
                 "JOIN EventUser eu ON eu.UserId = og.UserId AND eu.WeddingInfoId = og.WeddingInfoId AND eu.IsDeleted = 0 " +
                 "LEFT JOIN OccMenu m ON m.OccMenuId = og.MenuId LEFT JOIN OccDrink d ON d.OccDrinkId = og.DrinkId " +
                 "LEFT JOIN OccTable t ON t.OccId = og.OccId AND t.IsDeleted = 0 AND t.OccTableId IN (SELECT OccTableId FROM OccChair WHERE UserId = og.UserId) " +

@@ -61,7 +61,10 @@ namespace Common
                 using (SqliteCommand cmd = Command(con, sql, args))
                 using (IDataReader reader = cmd.ExecuteReader())
                 {
+                    // Mono reports each column of a composite key as unique, and a LEFT JOIN's missing row breaks
+                    // NOT NULL: the rows are loaded without the constraints the reader's schema suggests.
                     DataTable table = new DataTable();
+                    new DataSet { EnforceConstraints = false }.Tables.Add(table);
                     table.Load(reader);
                     return table;
                 }
