@@ -221,11 +221,12 @@ namespace Event
             return Run(() => Occasions("", "", "e.WeddingInfoId = ?", vAccountId));
         }
 
-        /// <summary>One occasion, with the number of its tables and the type and chairs of its first table.</summary>
+        /// <summary>One occasion, with the number of its tables and chairs and the type and chairs of its first table.</summary>
         public string EventDetailsByIdJson(int vEventId, int vAccountId)
         {
             const string first = "(SELECT {0} FROM OccTable WHERE OccId = e.OccId AND IsDeleted = 0 ORDER BY OccTableId LIMIT 1) AS {0}";
             return Run(() => Occasions(", (SELECT COUNT(*) FROM OccTable WHERE OccId = e.OccId AND IsDeleted = 0) AS NoOfTable, " +
+                "(SELECT COUNT(*) FROM OccChair c JOIN OccTable t ON t.OccTableId = c.OccTableId WHERE t.OccId = e.OccId AND t.IsDeleted = 0) AS Chairs, " +
                 string.Format(first, "TableTypeId") + ", " + string.Format(first, "NoOfChair"), "", "e.OccId = ? AND e.WeddingInfoId = ?", vEventId, vAccountId));
         }
 

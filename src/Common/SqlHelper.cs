@@ -25,7 +25,9 @@ namespace Common
                 string root = HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory;
                 string path = Path.Combine(root, ConfigurationManager.AppSettings["DatabasePath"]);
                 bool create = !File.Exists(path);
-                connectionString = "Data Source=" + path;
+                // Enlist=N: a request thread can carry an ambient transaction (left by Mono's hosting) that is never
+                // committed; a connection enlisted in it loses its writes.
+                connectionString = "Data Source=" + path + ";Enlist=N";
                 if (create)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(path));
