@@ -248,7 +248,7 @@ namespace WeddingMgntWCF
                             Convert.ToInt32(ocVerification.UserId));
                         break;
                     case "DeleteComment":
-                        strEvents = DeleteComment(Convert.ToInt32(ocVerification.AlbumId), ocVerification.CommentId);
+                        strEvents = DeleteComment(Convert.ToInt32(ocVerification.AlbumId), Convert.ToInt32(ocVerification.CommentId));
                         break;
                     case "GetAlbumUserAccess":
                         strEvents = GetAlbumUserAccess(Convert.ToInt32(ocVerification.AlbumId),
@@ -367,7 +367,7 @@ namespace WeddingMgntWCF
                             Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.NTableId), Convert.ToInt32(ocVerification.UserId));
                         break;
                     case "GetEventBrideGroomOccDate":
-                        strEvents = GetEventBrideGroomOccDate(Convert.ToInt32(ocVerification.AccountId), ocVerification.OccId);
+                        strEvents = GetEventBrideGroomOccDate(Convert.ToInt32(ocVerification.AccountId), Convert.ToString(ocVerification.OccId));
                         break;
                     case "EventwiseOccDetailsRSVP":
                         strEvents = EventwiseOccDetailsRSVP(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.UserId), ocVerification.RSVPSchId);
@@ -472,7 +472,7 @@ namespace WeddingMgntWCF
                         break;
                     case "StoreOccMenuDrinkNew":
                         strEvents = StoreOccMenuDrinkNew(Convert.ToInt32(ocVerification.OccId),
-                            ocVerification.MenuIds,ocVerification.DrinkIds,ocVerification.Flag,ocVerification.MWFlag, Convert.ToInt32(ocVerification.AccountId));
+                            ocVerification.MenuIds,ocVerification.DrinkIds,ocVerification.Flag,Convert.ToInt32(ocVerification.MWFlag), Convert.ToInt32(ocVerification.AccountId));
                         break;
                     case "DelOccMenuDrinkYes":
                         strEvents = DelOccMenuDrinkYes(Convert.ToInt32(ocVerification.OccId), ocVerification.MenuIds,
@@ -488,8 +488,8 @@ namespace WeddingMgntWCF
                         break;
                     case "AutoAssign":
                         strEvents = AutoAssign(Convert.ToInt32(ocVerification.OccId), Convert.ToInt32(ocVerification.EventId), 
-                            ocVerification.EventGroupId, Convert.ToInt32(ocVerification.UserId), ocVerification.NoOfChair, 
-                            Convert.ToInt32(ocVerification.TableType), ocVerification.RoleId);
+                            Convert.ToInt32(ocVerification.EventGroupId), Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.NoOfChair), 
+                            Convert.ToInt32(ocVerification.TableType), Convert.ToInt32(ocVerification.RoleId));
                         break;
                     case "GetDefaultImages":
                         strEvents = GetDefaultImages(Convert.ToInt32(ocVerification.EventId));
@@ -510,7 +510,7 @@ namespace WeddingMgntWCF
                         break;
                     case "DeleteAlbumImage":
                         strEvents = DeleteAlbumImage(Convert.ToInt32(ocVerification.AlbumId), Convert.ToInt32(ocVerification.AlbumPhotoId),
-                            Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.EventId), ocVerification.RoleId);
+                            Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.EventId), Convert.ToInt32(ocVerification.RoleId));
                         break;
                     case "GetAlbumUserViewActivityLog":
                         strEvents = GetAlbumUserViewActivityLog(Convert.ToInt32(ocVerification.AlbumId),
@@ -518,7 +518,7 @@ namespace WeddingMgntWCF
                         break;
                     case "DeleteSaveTheDateTemplate":
                         strEvents = DeleteSTDTemplate(Convert.ToInt32(ocVerification.STDId), Convert.ToInt32(ocVerification.EventId), 
-                            Convert.ToInt32(ocVerification.UserId), ocVerification.RoleId);
+                            Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.RoleId));
                         break;
                     case "GetTableCountDataById":
                         strEvents = GetTableCountDataById(Convert.ToInt32(ocVerification.NTableId),
@@ -526,18 +526,18 @@ namespace WeddingMgntWCF
                         break;
                     case "UpdatePhotoPubApprStatus":
                         strEvents = UpdatePhotoPubApprStatus(ocVerification.JsonList, Convert.ToInt32(ocVerification.UserId), 
-                            Convert.ToInt32(ocVerification.EventId), ocVerification.RoleId);
+                            Convert.ToInt32(ocVerification.EventId), Convert.ToInt32(ocVerification.RoleId));
                         break;
                     case "DeletePhotoPubApprStatus":
                         strEvents = DeletePhotoPubApprStatus(ocVerification.JsonList, Convert.ToInt32(ocVerification.UserId), 
-                            Convert.ToInt32(ocVerification.EventId), ocVerification.RoleId, Convert.ToInt32(ocVerification.AlbumId));
+                            Convert.ToInt32(ocVerification.EventId), Convert.ToInt32(ocVerification.RoleId), Convert.ToInt32(ocVerification.AlbumId));
                         break;
                     case "GetPhotoPublishAppData":
-                        strEvents = GetPhotoPublishAppData(ocVerification.Status,ocVerification.Flag, Convert.ToInt32(ocVerification.AlbumId), 
+                        strEvents = GetPhotoPublishAppData(Convert.ToInt32(ocVerification.Status),ocVerification.Flag, Convert.ToInt32(ocVerification.AlbumId), 
                             Convert.ToInt32(ocVerification.UserId), Convert.ToInt32(ocVerification.EventId));
                         break;
                     case "GetGuestPhotoPublAppData":
-                        strEvents = GetGuestPhotoPublAppData(ocVerification.Status, Convert.ToInt32(ocVerification.UserId),
+                        strEvents = GetGuestPhotoPublAppData(Convert.ToInt32(ocVerification.Status), Convert.ToInt32(ocVerification.UserId),
                              Convert.ToInt32(ocVerification.EventId), Convert.ToInt32(ocVerification.AlbumId));
                         break;
                     

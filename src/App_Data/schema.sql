@@ -170,3 +170,15 @@ CREATE TABLE TaskCategoryMaster (TaskCatId INTEGER PRIMARY KEY, CategoryName TEX
 INSERT INTO TaskCategoryMaster VALUES
  (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Decoration'), (5, 'Photography'), (6, 'Music'),
  (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');
+
+-- Tables and albums
+-- Likes of album photos, one per user and photo.
+CREATE TABLE AlbumLike (
+    AlbumPhotoId INTEGER NOT NULL, UserId INTEGER NOT NULL, AlbumId INTEGER NOT NULL, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP,
+    PRIMARY KEY (AlbumPhotoId, UserId));
+-- Comments on album photos.
+CREATE TABLE AlbumComment (
+    CommentId INTEGER PRIMARY KEY AUTOINCREMENT, AlbumId INTEGER NOT NULL, AlbumPhotoId INTEGER NOT NULL, UserId INTEGER NOT NULL,
+    Comment TEXT, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+-- Each opening of an album by a user.
+CREATE TABLE AlbumView (AlbumId INTEGER NOT NULL, UserId INTEGER NOT NULL, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
