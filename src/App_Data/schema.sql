@@ -252,3 +252,15 @@ INSERT INTO SaveTheDateMaster VALUES
 CREATE TABLE EventSTD (
     STDId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, BaseSTDId INTEGER DEFAULT 0, FileName TEXT,
     STDJson TEXT, FavFlag INTEGER DEFAULT 0, SelectFlag INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+
+-- Tables and albums
+-- Likes of album photos, one per user and photo.
+CREATE TABLE AlbumLike (
+    AlbumPhotoId INTEGER NOT NULL, UserId INTEGER NOT NULL, AlbumId INTEGER NOT NULL, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP,
+    PRIMARY KEY (AlbumPhotoId, UserId));
+-- Comments on album photos.
+CREATE TABLE AlbumComment (
+    CommentId INTEGER PRIMARY KEY AUTOINCREMENT, AlbumId INTEGER NOT NULL, AlbumPhotoId INTEGER NOT NULL, UserId INTEGER NOT NULL,
+    Comment TEXT, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+-- Each opening of an album by a user.
+CREATE TABLE AlbumView (AlbumId INTEGER NOT NULL, UserId INTEGER NOT NULL, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
