@@ -40,6 +40,12 @@ namespace LoveStoryMaster
             });
         }
 
+        /// <summary>The entry's picture, written by the upload service to LoveStory/{wedding}/.</summary>
+        public bool UpdateLSMImage(int vLSMId, string vImageName, int vUserId)
+        {
+            return Run(() => SqlHelper.Execute("UPDATE LoveStory SET ImageName = ?, UpdatedBy = ? WHERE LSMId = ?", vImageName, vUserId, vLSMId) > 0);
+        }
+
         /// <summary>Publishes (1) or hides (0) an entry from guests.</summary>
         public string UpdateLSMPublishStatus(int vLSId, int vPublishStatus, int vUserId)
         {

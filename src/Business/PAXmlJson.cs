@@ -102,6 +102,23 @@ namespace PhotoAlbum
             });
         }
 
+        /// <summary>
+        /// A photo the upload service wrote to AlbumImage/{album}/ joins the album, published when a host uploads it and
+        /// waiting for approval when a guest does. Refused to a guest without the right to upload there. Answers the photo's id.
+        /// </summary>
+        public string StoreAlbumImage(int vAlbumId, string vPhotoName, int vUserId, int vEventId)
+        {
+            return Run(() => !May(vAlbumId, vUserId, "PhotoUpload") ? SqlHelper.Fail("Not allowed to add photos to this album") :
+                SqlHelper.Success(SqlHelper.Insert("INSERT INTO AlbumPhoto (AlbumId, PhotoName, Status, CreatedBy) VALUES (?,?,?,?)",
+                    vAlbumId, vPhotoName, May(vAlbumId, vUserId, "0") ? 1 : 0, vUserId)));
+        }
+
+        /// <summary>The cover the upload service wrote to AlbumCoverImage/{album}/.</summary>
+        public bool StoreAlbumCoverImageNew(int vAlbumId, string vImageName, int vUserId)
+        {
+            return Run(() => SqlHelper.Execute("UPDATE PhotoAlbum SET CoverImage = ? WHERE AlbumId = ?", vImageName, vAlbumId) > 0);
+        }
+
         /// <summary>Whether the user is a host of the album's wedding or has the right (an AlbumAccess column) there.</summary>
         private static bool May(int albumId, int userId, string right)
         {

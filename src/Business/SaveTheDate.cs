@@ -18,6 +18,23 @@ namespace Event
             return Run(() => SqlHelper.Json("SELECT * FROM SaveTheDateMaster ORDER BY BaseSTDId"));
         }
 
+        /// <summary>
+        /// A card the upload service wrote to SaveTheDate/{wedding}/: a new card from template bSTDId (STDId 0), or the new
+        /// file of card STDId. Answers {"Success":"1","data":STDId}, the keys its caller reads.
+        /// </summary>
+        public string StoreSaveTheDate(string vFileName, int vEventId, int vUserId, int bSTDId, int STDId)
+        {
+            return Run(() =>
+            {
+                if (STDId > 0)
+                    SqlHelper.Execute("UPDATE EventSTD SET FileName = ? WHERE STDId = ? AND WeddingInfoId = ?", vFileName, STDId, vEventId);
+                else
+                    STDId = SqlHelper.Insert("INSERT INTO EventSTD (WeddingInfoId, BaseSTDId, FileName, STDJson, CreatedBy) " +
+                        "SELECT ?, ?, ?, (SELECT STDJson FROM SaveTheDateMaster WHERE BaseSTDId = ?), ?", vEventId, bSTDId, vFileName, bSTDId, vUserId);
+                return Newtonsoft.Json.JsonConvert.SerializeObject(new { Success = "1", data = STDId });
+            });
+        }
+
         /// <summary>A template with the wedding's names and date to fill it with.</summary>
         public string GetSaveTheDateDateils(int vSTDId, int vEventId)
         {

@@ -153,6 +153,19 @@ namespace Vendor
             });
         }
 
+        /// <summary>An image the upload service wrote to Vendor/{vendor}/, shown in place vOrder.</summary>
+        public bool StoreVendorImage(int vVendorId, string vImageName, int vOrder)
+        {
+            return Run(() => SqlHelper.Insert("INSERT INTO VendorImage (VendorId, ImageName, ImageOrder) VALUES (?,?,?)", vVendorId, vImageName, vOrder) > 0);
+        }
+
+        /// <summary>Image vImgId replaced by a new file and moved to place vOrder.</summary>
+        public bool UpdateVendorImage(int vVendorId, int vImgId, string vImageName, int vOrder)
+        {
+            return Run(() => SqlHelper.Execute("UPDATE VendorImage SET ImageName = ?, ImageOrder = ? WHERE VendorImageId = ? AND VendorId = ?",
+                vImageName, vOrder, vImgId, vVendorId) > 0);
+        }
+
         /// <summary>Signs the vendor up (or renews an unverified sign-up) and mails an OTP; answers the VendorId.</summary>
         public string StoreVendor(string vCompanyName, string vFirstName, string vLastName, string vWebsite, string vEmail, string vAddress, string vMobileNo,
             string vCountryCode, int vCategoryId, string vPassword, int vCapacityId)

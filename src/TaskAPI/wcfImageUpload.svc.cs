@@ -164,9 +164,9 @@ namespace WeddingMgntWCF
                     bool Ret = ocPhotoAlb.UpdateAlbumDetails(vAlbId, AlbumName, UserId);
                     if (!Ret)
                     {
-                        if (ocPhoto.ErrorFlag)
+                        if (ocPhotoAlb.ErrorFlag)
                         {
-                            throw new Exception(ocPhoto.ErrorLog);
+                            throw new Exception(ocPhotoAlb.ErrorLog);
                         }
                     }
 
@@ -204,9 +204,9 @@ namespace WeddingMgntWCF
                     bool RetImg = ocPhotoAlb.UpdateAlbumDet(vAlbId, ReturnImage2, UserId);
                     if (!RetImg)
                     {
-                        if (ocPhoto.ErrorFlag)
+                        if (ocPhotoAlb.ErrorFlag)
                         {
-                            throw new Exception(ocPhoto.ErrorLog);
+                            throw new Exception(ocPhotoAlb.ErrorLog);
                         }
                     }
                     Dictionary<string, string> retdata = new Dictionary<string, string>();
