@@ -191,15 +191,12 @@ namespace WeddingTests
             Assert.Contains("Gala on 1 Jul 2027", (string)App.LastMessage("tok-" + guest)["body"]);
         }
 
-        /// <summary>Needs MySaveTheDate (SaveTheDate.StoreSaveTheDate) to store the card.</summary>
         [Fact]
         public void SaveTheDateCardIsKeptMarkedAndDeletedByWhoMay()
         {
             var (u, w) = Wedding();
-            var form = new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1, 2, 3 }), "card", "card" + w + ".png" } };
-            string body = App.Http.PostAsync(App.Url + "TaskAPI/wcfImageUpload.svc/MySaveTheDate?EventId=" + w + "&UserId=" + u +
-                "&bSTDId=2&STDId=0&OldFileName=", form).Result.Content.ReadAsStringAsync().Result;
-            int card = (int)JArray.Parse(JsonConvert.DeserializeObject<string>(body))[1]["STDId"];
+            int card = (int)JArray.Parse(ImageUploadTests.Post("MySaveTheDate?EventId=" + w + "&UserId=" + u + "&bSTDId=2&STDId=0&OldFileName=",
+                ("card" + w + ".png", new byte[] { 1, 2, 3 })))[1]["STDId"];
             C(new { Function = "StoreSaveTheDateJson", STDId = card, CurrentJson = new { title = "We do" } });
             Assert.Equal(1, (int)D(new { Function = "StoreSTDFavorite", STDId = card, AccountId = w }));
             C(new { Function = "StoreSTDSelect", STDId = card, AccountId = w });

@@ -15,7 +15,7 @@ namespace WeddingTests
         static JObject Event(object request) => App.Post("wcfEvent.svc/Events", request);
 
         /// <summary>Posts files as the app's multipart body (lower-case part headers, content-type first, the file name as the part's name).</summary>
-        static string Post(string operation, params (string Name, byte[] Data)[] files)
+        internal static string Post(string operation, params (string Name, byte[] Data)[] files)
         {
             var body = new System.IO.MemoryStream();
             void Write(string text) { byte[] b = Encoding.UTF8.GetBytes(text); body.Write(b, 0, b.Length); }
