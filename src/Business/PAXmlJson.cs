@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -156,7 +155,7 @@ namespace PhotoAlbum
             return n > 0 ? SqlHelper.Success(n) : SqlHelper.Fail("Not allowed, or nothing to change");
         }
 
-        /// <summary>Exactly the guests in vUserIds may see the album (([{"UserId":…}] or ids); answers how many newly may.</summary>
+        /// <summary>Exactly the guests in vUserIds may see the album ([{"UserId":…}] or ids); answers how many newly may.</summary>
         public string StoreAlbumAccess(int vAlbumId, string vUserIds, int vEventId, int vUserId)
         {
             return Run(() => SqlHelper.Success(SetAccess(vAlbumId, IdList.Parse(vUserIds, "UserId"), null)));
