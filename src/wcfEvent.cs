@@ -683,9 +683,9 @@ namespace WeddingMgntWCF
                 string output = ocAutoAss.AutoAssignTable(vOccId, vEventId, vGroupId, vUserId, NoOfChair, TblType, vRoleId);
                 if (output == string.Empty)
                 {
-                    if (ocEvent.ErrorFlag)
+                    if (ocAutoAss.ErrorFlag)
                     {
-                        throw new Exception(ocEvent.ErrorLog);
+                        throw new Exception(ocAutoAss.ErrorLog);
                     }
                 }
                 return output;
@@ -1976,9 +1976,9 @@ namespace WeddingMgntWCF
                 string output = ocTaCha.StoreOccAndGroupWiseTable(vOccId, vTableType, vNoOfTable, vCreatedBy, vEventId,  GroupId, TableIds, vHeadFlag);
                 if (output == string.Empty)
                 {
-                    if (ocEvent.ErrorFlag)
+                    if (ocTaCha.ErrorFlag)
                     {
-                        throw new Exception(ocEvent.ErrorLog);
+                        throw new Exception(ocTaCha.ErrorLog);
                     }
                 }
                 return output;
@@ -2033,9 +2033,9 @@ namespace WeddingMgntWCF
                 string output = ocTaCha.UpdateTableNew(vTableId, vTableTypeId, vNoOfChair, vUpdatedBy, tablename);
                 if (output == string.Empty)
                 {
-                    if (ocEvent.ErrorFlag)
+                    if (ocTaCha.ErrorFlag)
                     {
-                        throw new Exception(ocEvent.ErrorLog);
+                        throw new Exception(ocTaCha.ErrorLog);
                     }
                 }
                 return output;
