@@ -128,7 +128,7 @@ namespace WeddingMgntWCF
         public string Note { get; set; }
         public string NotiTypeId { get; set; }
         public string OTP { get; set; }
-        public int OccId { get; set; }
+        public string OccId { get; set; }
         public string OccIds { get; set; }
         public string OccName { get; set; }
         public string OccTableId { get; set; }
@@ -159,7 +159,7 @@ namespace WeddingMgntWCF
         public int STDId { get; set; }
         public string ScheduleType { get; set; }
         public string SearchString { get; set; }
-        public string Status { get; set; }
+        public int Status { get; set; }
         public string TStatus { get; set; }
         public string TWDFlag { get; set; }
         public string TableIds { get; set; }

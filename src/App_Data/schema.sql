@@ -170,3 +170,16 @@ CREATE TABLE TaskCategoryMaster (TaskCatId INTEGER PRIMARY KEY, CategoryName TEX
 INSERT INTO TaskCategoryMaster VALUES
  (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Decoration'), (5, 'Photography'), (6, 'Music'),
  (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');
+
+-- guest attendance, companions and invitations
+-- Each wedding's invitation mail (one per wedding), sent by SendGuestInvitation.
+CREATE TABLE MailTemplate (
+    ETempId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL UNIQUE, ESubject TEXT, EBody TEXT,
+    CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
+-- The kinds of notification, and a user's setting for each in a wedding (Status 1 on, 0 off; on when no row).
+CREATE TABLE NotificationTypeMaster (NotiTypeId INTEGER PRIMARY KEY, NotiTypeName TEXT);
+INSERT INTO NotificationTypeMaster VALUES
+ (1, 'Guest replies'), (2, 'RSVP requests'), (3, 'Photo uploads'), (4, 'Task reminders'), (5, 'Payment reminders');
+CREATE TABLE UserNotification (
+    UserId INTEGER NOT NULL, WeddingInfoId INTEGER NOT NULL, NotiTypeId INTEGER NOT NULL, Status INTEGER DEFAULT 1,
+    PRIMARY KEY (UserId, WeddingInfoId, NotiTypeId));

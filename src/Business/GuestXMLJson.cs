@@ -4,7 +4,7 @@ using Common;
 namespace Guest
 {
     /// <summary>Guests of a wedding: members, invitations, companions, groups.</summary>
-    public class GuestXMLJson : BusinessBase
+    public partial class GuestXMLJson : BusinessBase
     {
         /// <summary>The wedding's member of that guest type (bride or groom) with that phone number; empty when there is none.</summary>
         public string CheckBrideGroomDetails(int vWeddingInfoId, string vPhoneNumber, int vGuestTypeId)
