@@ -57,7 +57,8 @@ namespace Common
         {
             lock (sync)
                 using (SqliteConnection con = Open())
-                using (IDataReader reader = Command(con, sql, args).ExecuteReader())
+                using (SqliteCommand cmd = Command(con, sql, args))
+                using (IDataReader reader = cmd.ExecuteReader())
                 {
                     DataTable table = new DataTable();
                     table.Load(reader);
@@ -70,7 +71,8 @@ namespace Common
         {
             lock (sync)
                 using (SqliteConnection con = Open())
-                    return Command(con, sql, args).ExecuteNonQuery();
+                using (SqliteCommand cmd = Command(con, sql, args))
+                    return cmd.ExecuteNonQuery();
         }
 
         /// <summary>Answers the first column of the first row, or null.</summary>
@@ -78,8 +80,9 @@ namespace Common
         {
             lock (sync)
                 using (SqliteConnection con = Open())
+                using (SqliteCommand cmd = Command(con, sql, args))
                 {
-                    object value = Command(con, sql, args).ExecuteScalar();
+                    object value = cmd.ExecuteScalar();
                     return value == DBNull.Value ? null : value;
                 }
         }
