@@ -32,7 +32,8 @@ namespace Common
                     using (SqliteConnection con = new SqliteConnection(connectionString))
                     {
                         con.Open();
-                        Command(con, File.ReadAllText(Path.Combine(root, "App_Data/schema.sql"))).ExecuteNonQuery();
+                        using (SqliteCommand cmd = Command(con, File.ReadAllText(Path.Combine(root, "App_Data/schema.sql"))))
+                            cmd.ExecuteNonQuery();
                     }
                 }
             }
