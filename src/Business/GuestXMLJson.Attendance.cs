@@ -545,7 +545,7 @@ namespace Guest
                     "ON t.WeddingInfoId = w.WeddingInfoId WHERE w.WeddingInfoId = ?", vAccountId);
                 string subject = template.Rows[0]["ESubject"] as string ?? "Invitation: " + template.Rows[0]["WeddingName"];
                 string occasions = string.Join("\n", SqlHelper.Query("SELECT EventName, EventDate, EventTime FROM EventMaster WHERE WeddingInfoId = ? AND IsDeleted = 0" +
-                    occ + " ORDER BY EventDate, Priority", vAccountId).Rows.Cast<DataRow>().Select(r => "- " + r["EventName"] + ", " + r["EventDate"] + " " + r["EventTime"]));
+                    occ + " ORDER BY EventDate, Priority", vAccountId).Rows.Cast<DataRow>().Select(r => ("- " + r["EventName"] + ", " + (r["EventDate"] + " ").Split(' ')[0] + " " + r["EventTime"]).TrimEnd()));
                 int sent = 0;
                 foreach (DataRow g in SqlHelper.Query("SELECT u.UserId, u.FirstName, u.LastName, u.Email FROM EventUser eu JOIN UserMaster u ON u.UserId = eu.UserId " +
                     "WHERE eu.WeddingInfoId = ? AND eu.IsDeleted = 0 AND COALESCE(u.Email, '') <> '' AND eu.UserId IN (" + Ids(vGuestIds) + ")", vAccountId).Rows)
