@@ -170,3 +170,9 @@ CREATE TABLE TaskCategoryMaster (TaskCatId INTEGER PRIMARY KEY, CategoryName TEX
 INSERT INTO TaskCategoryMaster VALUES
  (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Decoration'), (5, 'Photography'), (6, 'Music'),
  (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');
+
+-- Guests: adding, listing and grouping guests, and group access
+-- The groups (ItemType 1) and occasions (ItemType 2) a member was given access to; a member with no group rows sees every group.
+CREATE TABLE UserGroupAccess (
+    WeddingInfoId INTEGER NOT NULL, UserId INTEGER NOT NULL, ItemType INTEGER NOT NULL, ItemId INTEGER NOT NULL, CreatedBy INTEGER,
+    PRIMARY KEY (WeddingInfoId, UserId, ItemType, ItemId));

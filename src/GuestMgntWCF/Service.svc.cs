@@ -169,7 +169,7 @@ namespace WeddingMgntWCF
                         break;
 
                     case "GetGuestOccListJsonWithFilter":
-                        output = GetGuestOccListJsonWithFilter(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.MOrderBy), ocVerification.OccId
+                        output = GetGuestOccListJsonWithFilter(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.MOrderBy), ocVerification.OccId+""
                             , Convert.ToInt32(ocVerification.FAttend),ocVerification.SearchString);
                         break;
 
@@ -230,7 +230,7 @@ namespace WeddingMgntWCF
                         break;
                         
                     case "GetGuestOccListFilterGroup":
-                        output = GetGuestOccListFilterGroup(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.MOrderBy), ocVerification.OccId
+                        output = GetGuestOccListFilterGroup(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.MOrderBy), ocVerification.OccId+""
                             , Convert.ToInt32(ocVerification.FAttend), Convert.ToInt32(ocVerification.Group), Convert.ToInt32(ocVerification.UserId));
                         break;
 
@@ -259,11 +259,11 @@ namespace WeddingMgntWCF
 
                     case "StoreUserGroupAccess":
                         output = StoreUserGroupAccess(Convert.ToInt32(ocVerification.GuestId), Convert.ToInt32(ocVerification.AccountId), ocVerification.GroupAccess
-                            , Convert.ToInt32(ocVerification.UserId), ocVerification.OccId, Convert.ToInt32(ocVerification.RoleId));
+                            , Convert.ToInt32(ocVerification.UserId), ocVerification.OccId+"", Convert.ToInt32(ocVerification.RoleId));
                         break;
 
                     case "GetGuestOccListFilterSearch":
-                        output = GetGuestOccListFilterSearch(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.MOrderBy), ocVerification.OccId
+                        output = GetGuestOccListFilterSearch(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.MOrderBy), ocVerification.OccId+""
                             , Convert.ToInt32(ocVerification.FAttend), ocVerification.SearchString, Convert.ToInt32(ocVerification.UserId),ocVerification.GuestIds);
                         break;
 
@@ -357,7 +357,7 @@ namespace WeddingMgntWCF
 
                     case "GetEventAllUser":
                         output = GetEventAllUser(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.UserId)
-                            , ocVerification.OccId, Convert.ToInt32(ocVerification.MOrderBy), Convert.ToInt32(ocVerification.FAttend), ocVerification.GuestIds);
+                            , ocVerification.OccId+"", Convert.ToInt32(ocVerification.MOrderBy), Convert.ToInt32(ocVerification.FAttend), ocVerification.GuestIds);
                         break;
 
                     case "GetOccWiseGuestStatusRSVP":
@@ -373,7 +373,7 @@ namespace WeddingMgntWCF
                         break;
 
                     case "GetGuestOccListFilter":
-                        output = GetGuestOccListFilter(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.MOrderBy), ocVerification.OccId
+                        output = GetGuestOccListFilter(Convert.ToInt32(ocVerification.AccountId), Convert.ToInt32(ocVerification.MOrderBy), ocVerification.OccId+""
                             , Convert.ToInt32(ocVerification.FAttend), Convert.ToInt32(ocVerification.UserId));
                         break;
 
