@@ -277,3 +277,9 @@ INSERT INTO NotificationTypeMaster VALUES
 CREATE TABLE UserNotification (
     UserId INTEGER NOT NULL, WeddingInfoId INTEGER NOT NULL, NotiTypeId INTEGER NOT NULL, Status INTEGER DEFAULT 1,
     PRIMARY KEY (UserId, WeddingInfoId, NotiTypeId));
+
+-- Guests: adding, listing and grouping guests, and group access
+-- The groups (ItemType 1) and occasions (ItemType 2) a member was given access to; a member with no group rows sees every group.
+CREATE TABLE UserGroupAccess (
+    WeddingInfoId INTEGER NOT NULL, UserId INTEGER NOT NULL, ItemType INTEGER NOT NULL, ItemId INTEGER NOT NULL, CreatedBy INTEGER,
+    PRIMARY KEY (WeddingInfoId, UserId, ItemType, ItemId));

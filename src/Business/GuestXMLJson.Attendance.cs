@@ -14,7 +14,7 @@ namespace Guest
             "eu.RoleId, eu.GuestTypeId, eu.EventGroupId, eu.ParentId, eu.FavFlag";
 
         // One guest's invitation to one occasion; MenuStatus/DrinkStatus 1 valid, 0 the chosen one was marked invalid, null none chosen.
-        private const string Invite = "og.OccGuestId, og.OccId, e.EventName, e.EventDate, e.EventTime, e.MenuLock, og.GuestStatus, og.InvitationStatus, " +
+        private const string InviteColumns = "og.OccGuestId, og.OccId, e.EventName, e.EventDate, e.EventTime, e.MenuLock, og.GuestStatus, og.InvitationStatus, " +
             "og.MenuId, m.MenuName, CASE WHEN og.MenuId > 0 THEN COALESCE(m.Status = 1 AND m.IsDeleted = 0, 0) END AS MenuStatus, " +
             "og.DrinkId, d.DrinkName, CASE WHEN og.DrinkId > 0 THEN COALESCE(d.Status = 1 AND d.IsDeleted = 0, 0) END AS DrinkStatus, og.CompCount, " +
             "(SELECT COUNT(*) FROM OccGuest c JOIN EventUser ce ON ce.UserId = c.UserId AND ce.WeddingInfoId = c.WeddingInfoId AND ce.IsDeleted = 0 " +
@@ -62,7 +62,7 @@ namespace Guest
 
         private string Invitations(string where, params object[] args)
         {
-            return Run(() => SqlHelper.Json("SELECT " + Person + ", " + Invite + From + " WHERE " + where + Order, args));
+            return Run(() => SqlHelper.Json("SELECT " + Person + ", " + InviteColumns + From + " WHERE " + where + Order, args));
         }
 
         /// <summary>The guests invited to the chosen occasions (all when none chosen), one row per guest and occasion, filtered by attendance;
@@ -72,7 +72,7 @@ namespace Guest
         {
             return Run(() =>
             {
-                string sql = "SELECT " + Person + ", " + Invite + ", EXISTS (SELECT 1 FROM RSVPScheduleGuest s WHERE s.RSVPSchId = ? AND s.OccId = og.OccId " +
+                string sql = "SELECT " + Person + ", " + InviteColumns + ", EXISTS (SELECT 1 FROM RSVPScheduleGuest s WHERE s.RSVPSchId = ? AND s.OccId = og.OccId " +
                     "AND s.UserId = og.UserId) AS Selected" + From + " WHERE og.WeddingInfoId = ? AND og.UserId <> ?" + InList("og.OccId", vOccIds) +
                     Attend(fAttend, reminderFlag) + where + Order;
                 if (perGuest)
@@ -285,7 +285,7 @@ namespace Guest
         /// <summary>Every companion of the guest with each of its invitations (a companion invited nowhere has one row without an occasion).</summary>
         public string GetGuestAllCompDetails(int fGuest, int vEventId)
         {
-            return Run(() => SqlHelper.Json("SELECT " + Person + ", " + Invite + " FROM EventUser eu JOIN UserMaster u ON u.UserId = eu.UserId " +
+            return Run(() => SqlHelper.Json("SELECT " + Person + ", " + InviteColumns + " FROM EventUser eu JOIN UserMaster u ON u.UserId = eu.UserId " +
                 "LEFT JOIN OccGuest og ON og.UserId = eu.UserId AND og.WeddingInfoId = eu.WeddingInfoId LEFT JOIN EventMaster e ON e.OccId = og.OccId " +
                 "LEFT JOIN OccMenu m ON m.OccMenuId = og.MenuId LEFT JOIN OccDrink d ON d.OccDrinkId = og.DrinkId " +
                 "WHERE eu.WeddingInfoId = ? AND eu.ParentId = ? AND eu.IsDeleted = 0 ORDER BY u.FirstName, u.LastName, e.EventDate", vEventId, fGuest));
@@ -472,7 +472,7 @@ namespace Guest
         /// (not locked, and the user is a host or that guest or its guest).</summary>
         public string GetGuestMenuDrinkJson(int vGuestId, int vEventId, int vLUserId, int vRoleId)
         {
-            return Run(() => SqlHelper.Json("SELECT " + Person + ", " + Invite + ", (e.MenuLock = 0 AND (? IN (1, 2) OR ? IN (og.UserId, eu.ParentId))) AS EditFlag" +
+            return Run(() => SqlHelper.Json("SELECT " + Person + ", " + InviteColumns + ", (e.MenuLock = 0 AND (? IN (1, 2) OR ? IN (og.UserId, eu.ParentId))) AS EditFlag" +
                 From + " WHERE ? IN (og.UserId, eu.ParentId) AND og.WeddingInfoId = ?" + Order, vRoleId, vLUserId, vGuestId, vEventId));
         }
 

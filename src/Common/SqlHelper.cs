@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Web;
 using Mono.Data.Sqlite;
 using Newtonsoft.Json;
@@ -44,13 +45,13 @@ namespace Common
 
         private static SqliteCommand Command(SqliteConnection con, string sql, params object[] args)
         {
+            // Each "?" (outside quotes) becomes @pN: Mono binds unnamed arguments wrongly from a command's third statement on.
+            int n = 0;
             SqliteCommand cmd = con.CreateCommand();
-            cmd.CommandText = sql;
-            foreach (object arg in args)
-                cmd.Parameters.Add(new SqliteParameter
-                {
-                    Value = arg is DateTime ? ((DateTime)arg).ToString("yyyy-MM-dd HH:mm:ss") : arg ?? DBNull.Value
-                });
+            cmd.CommandText = Regex.Replace(sql, @"'[^']*'|\?", m => m.Value == "?" ? "@p" + n++ : m.Value);
+            for (int i = 0; i < args.Length; i++)
+                cmd.Parameters.Add(new SqliteParameter("@p" + i,
+                    args[i] is DateTime ? ((DateTime)args[i]).ToString("yyyy-MM-dd HH:mm:ss") : args[i] ?? DBNull.Value));
             return cmd;
         }
 
