@@ -177,7 +177,7 @@ namespace WeddingTests
             Assert.Equal("Fish", (string)D("GetGuestMenuDrinkJson", new { GuestId = a, AccountId = w, UserId = a, RoleId = 3 }).Single()["MenuName"]);
             Assert.Equal(2, D("GetGuestMenuDrinkForMyPrefJson", new { GuestId = a, AccountId = w, UserId = a, RoleId = 3 })["Menu"].Count());
 
-            App.Post("wcfEvent.svc/Events", new { Function = "DelOccMenuDrinkYes", OccId = occ, MenuIds = fish.ToString(), DrinkIds = "", AccountId = w });
+            App.Post("wcfEvent.svc/Events", new { Function = "OccMenuStatusInValid", OccId = occ, Menu = fish });
             Assert.Equal(0, (int)D("GetUserMenuDrinkOccDetails", new { UserId = a, AccountId = w }).Single()["MenuStatus"]);
             Assert.Equal(0, (int)D("GuestDrinkInvalid", new { GuestId = b, OccId = occ, DrinkId = wine }));
             Assert.Equal(1, (int)D("GuestMenuInvalid", new { GuestId = a, OccId = occ, Menu = fish }));

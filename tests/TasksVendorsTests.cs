@@ -7,7 +7,7 @@ namespace WeddingTests
 {
     public class TasksVendorsTests
     {
-        // A key a call leaves out keeps its value from the call before (see report), so every call names these.
+        // Every call names the values its job reads, as the app does; these are the ones most calls leave at "none".
         static readonly JObject Defaults = JObject.FromObject(new { Limit = 0, PageNo = 0, TWDFlag = 0, RoleId = 0, SearchString = "", TStatus = 2,
             TaskDate = "1900-01-01", TaskTime = "1900-01-01", FromDate = "1900-01-01", ToDate = "1900-01-01", CapFrom = 0, CapTo = 0, UserId = 0, AssignToId = 0, TaskCatId = 0 });
 
