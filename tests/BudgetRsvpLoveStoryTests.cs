@@ -146,7 +146,6 @@ namespace WeddingTests
             Assert.Equal(1, (int)Rsvp("UpdateRSVPSchduleStatus", wedding, new { RSVPSchId = sch })["data"]);
         }
 
-        /// <summary>Needs the guest half's StoreGuestDetails (GuestMgntWCF/Service.svc/Guests).</summary>
         [Fact]
         public void GuestSeesOnlyTheRsvpThatAsksThem()
         {

@@ -162,7 +162,6 @@ namespace WeddingTests
             Assert.Equal("extra2.png", ((string)Occ(occ, w)["ImageName"]).Split('_').Last());
         }
 
-        /// <summary>Needs the guest service's StoreGuestDetails (inviting to the occasions) and StoreGuestOccMenuDrink.</summary>
         [Fact]
         public void GuestsMenuIsReportedAndTheirOccasionListsFollow()
         {

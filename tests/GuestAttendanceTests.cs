@@ -159,7 +159,6 @@ namespace WeddingTests
             Assert.Equal((1, 2), ((int)check["MenuLock"], (int)check["GuestCount"]));
         }
 
-        // Needs the event service's StoreOccMenuNew, StoreOccDrinkNew and DelOccMenuDrinkYes (another half of the work).
         [Fact]
         public void InvalidMenuIsShownAsSuchAndCountsAsNotChosen()
         {

@@ -10,7 +10,7 @@ namespace WeddingTests
     {
         static int W, H;
 
-        /// <summary>Calls a job for wedding W and user H; the service keeps earlier requests' fields, so filters not given go as "none".</summary>
+        /// <summary>Calls a job for wedding W and user H, with the list filters at "none" unless given.</summary>
         static JObject Call(string function, object fields = null)
         {
             var full = JObject.FromObject(new { Function = function, AccountId = W, EventId = W, UserId = H, OccId = 0, GuestIds = "", SearchString = "",
