@@ -34,6 +34,12 @@ namespace WeddingTests
         static string[] Months(int weddingId, int from, int to, int status = 2) => Names(Page(weddingId, from, to, status));
 
         [Fact]
+        public void ItemMasterListsTheBudgetItems()
+        {
+            Assert.Contains(Data("GetItemMaster", new { }), i => (string)i["ItemName"] == "Catering");
+        }
+
+        [Fact]
         public void TaskIsStoredPushedToItsAssigneeUpdatedAndDeleted()
         {
             var user = LoginTests.NewUser();
