@@ -15,12 +15,6 @@ namespace Event
             return "instr(',' || ? || ',', ',' || " + column + " || ',') > 0";
         }
 
-        /// <summary>A comma list of ids as the app sends it (plain, or a JSON array).</summary>
-        internal static string Ids(string list)
-        {
-            return new string((list ?? "").Where(c => char.IsDigit(c) || c == ',').ToArray());
-        }
-
         /// <summary>The BrideName and GroomName columns of the wedding in the given column.</summary>
         internal static string Couple(string wedding)
         {
@@ -276,7 +270,7 @@ namespace Event
         {
             return Run(() =>
             {
-                string[] ids = Ids(vOccIds).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] ids = IdList.Join(vOccIds).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 int changed = 0;
                 for (int i = 0; i < ids.Length; i++)
                     changed += SqlHelper.Execute("UPDATE EventMaster SET Priority = ? WHERE OccId = ? AND WeddingInfoId = ?", i + 1, ids[i], vEventId);
@@ -344,7 +338,7 @@ namespace Event
         /// <summary>The listed occasions of the wedding with their dates, venues and the names of the bride and groom.</summary>
         public string GetEventBrideGroomOccDate(int vEventId, string vOccIds)
         {
-            return Run(() => Occasions(", " + Couple("e.WeddingInfoId"), "", "e.WeddingInfoId = ? AND " + InList("e.OccId"), vEventId, Ids(vOccIds)));
+            return Run(() => Occasions(", " + Couple("e.WeddingInfoId"), "", "e.WeddingInfoId = ? AND " + InList("e.OccId"), vEventId, IdList.Join(vOccIds)));
         }
 
         /// <summary>The weddings that the user with this mobile number (with or without dialing code) belongs to.</summary>
@@ -399,7 +393,7 @@ namespace Event
         public string StoreOccDress(int vOccId, string vDressCodeIds)
         {
             return Run(() => SqlHelper.Success(SqlHelper.Execute("DELETE FROM OccDressCode WHERE OccId = ?; INSERT INTO OccDressCode (OccId, DressCodeId) " +
-                "SELECT ?, DressCodeId FROM DressCodeMaster WHERE " + InList("DressCodeId"), vOccId, vOccId, Ids(vDressCodeIds))));
+                "SELECT ?, DressCodeId FROM DressCodeMaster WHERE " + InList("DressCodeId"), vOccId, vOccId, IdList.Join(vDressCodeIds))));
         }
 
         public string GetOccDressCode(int vOccId)
@@ -426,7 +420,7 @@ namespace Event
         private static DataTable AssignedTypes(bool drink, int vEventId, int vOccId, string ids)
         {
             return SqlHelper.Query(K(drink, "SELECT x.{I}, x.OccId, x.{C}, x.{N}, COUNT(*) AS GuestCount FROM {T} x JOIN OccGuest g ON g.{C} = x.{I} " +
-                "WHERE x.{I} IN (" + OfTypes + ") GROUP BY x.{I} ORDER BY x.OccId, x.{N}"), vEventId, vOccId, vOccId, Ids(ids));
+                "WHERE x.{I} IN (" + OfTypes + ") GROUP BY x.{I} ORDER BY x.OccId, x.{N}"), vEventId, vOccId, vOccId, IdList.Join(ids));
         }
 
         /// <summary>Adds the listed types to one occasion or (vOccId 0) all of the wedding's, where not there yet.</summary>
@@ -434,7 +428,7 @@ namespace Event
         {
             return SqlHelper.Execute(K(drink, "INSERT INTO {T} (OccId, {C}, {N}) SELECT e.OccId, t.{C}, t.{N} FROM EventMaster e JOIN {M} t " +
                 "WHERE e.WeddingInfoId = ? AND (e.OccId = ? OR ? = 0) AND e.IsDeleted = 0 AND instr(',' || ? || ',', ',' || t.{C} || ',') > 0 " +
-                "AND NOT EXISTS (SELECT 1 FROM {T} x WHERE x.OccId = e.OccId AND x.{C} = t.{C} AND x.IsDeleted = 0)"), vEventId, vOccId, vOccId, Ids(ids));
+                "AND NOT EXISTS (SELECT 1 FROM {T} x WHERE x.OccId = e.OccId AND x.{C} = t.{C} AND x.IsDeleted = 0)"), vEventId, vOccId, vOccId, IdList.Join(ids));
         }
 
         /// <summary>Deletes the rows the condition selects and clears the guests' choice of them.</summary>
@@ -446,7 +440,7 @@ namespace Event
 
         private static int RemoveTypes(bool drink, int vEventId, int vOccId, string ids)
         {
-            return Remove(drink, OfTypes, vEventId, vOccId, vOccId, Ids(ids));
+            return Remove(drink, OfTypes, vEventId, vOccId, vOccId, IdList.Join(ids));
         }
 
         /// <summary>

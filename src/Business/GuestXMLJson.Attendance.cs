@@ -35,14 +35,9 @@ namespace Guest
         private static readonly string[] StatusWords = { "has not answered for", "is attending", "is not attending", "may attend" };
 
         /// <summary>A comma list of ids as SQL text of whole numbers ("" when none).</summary>
-        private static string Ids(string list)
-        {
-            return string.Join(",", (list ?? "").Split(new[] { ',', '[', ']', '"', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => Convert.ToInt32(s)));
-        }
-
         private static string InList(string column, string list)
         {
-            string ids = Ids(list);
+            string ids = IdList.Join(list);
             return ids == "" ? "" : " AND " + column + " IN (" + ids + ")";
         }
 
@@ -196,19 +191,13 @@ namespace Guest
         /// <summary>Makes the user a member of the wedding beside its guest, invited to exactly the listed occasions.</summary>
         private static int Join(int weddingId, int userId, int roleId, int guestTypeId, int groupId, int parentId, int favFlag, string occIds, int createdBy)
         {
-            string ids = Ids(occIds);
+            string ids = IdList.Join(occIds);
             SqlHelper.Execute("INSERT INTO EventUser (WeddingInfoId, UserId, RoleId, GuestTypeId, EventGroupId, ParentId, FavFlag, CreatedBy) VALUES (?,?,?,?,?,?,?,?) " +
                 "ON CONFLICT (WeddingInfoId, UserId) DO UPDATE SET RoleId = excluded.RoleId, GuestTypeId = excluded.GuestTypeId, EventGroupId = excluded.EventGroupId, " +
                 "ParentId = excluded.ParentId, FavFlag = excluded.FavFlag, IsDeleted = 0", weddingId, userId, roleId, guestTypeId, groupId, parentId, favFlag, createdBy);
             SqlHelper.Execute("DELETE FROM OccGuest WHERE WeddingInfoId = ? AND UserId = ? AND OccId NOT IN (" + ids + ")", weddingId, userId);
-            InviteTo(weddingId, userId, " AND OccId IN (" + ids + ")", createdBy);
+            Invite(weddingId, userId, ids, 0, 0, createdBy);
             return userId;
-        }
-
-        private static void InviteTo(int weddingId, int userId, string occasions, int createdBy)
-        {
-            SqlHelper.Execute("INSERT OR IGNORE INTO OccGuest (OccId, UserId, WeddingInfoId, CreatedBy) SELECT OccId, ?, WeddingInfoId, ? FROM EventMaster " +
-                "WHERE WeddingInfoId = ? AND IsDeleted = 0" + occasions, userId, createdBy, weddingId);
         }
 
         /// <summary>Gives the guest, at each listed occasion whose choices are not locked, that occasion's valid menu (or drink)
@@ -540,7 +529,7 @@ namespace Guest
         {
             return Run(() =>
             {
-                string occ = " AND OccId IN (" + Ids(vOccIds) + ")";
+                string occ = " AND OccId IN (" + IdList.Join(vOccIds) + ")";
                 DataTable template = SqlHelper.Query("SELECT t.ESubject, t.EBody, w.WeddingName FROM WeddingInfo w LEFT JOIN MailTemplate t " +
                     "ON t.WeddingInfoId = w.WeddingInfoId WHERE w.WeddingInfoId = ?", vAccountId);
                 string subject = template.Rows[0]["ESubject"] as string ?? "Invitation: " + template.Rows[0]["WeddingName"];
@@ -548,9 +537,9 @@ namespace Guest
                     occ + " ORDER BY EventDate, Priority", vAccountId).Rows.Cast<DataRow>().Select(r => ("- " + r["EventName"] + ", " + (r["EventDate"] + " ").Split(' ')[0] + " " + r["EventTime"]).TrimEnd()));
                 int sent = 0;
                 foreach (DataRow g in SqlHelper.Query("SELECT u.UserId, u.FirstName, u.LastName, u.Email FROM EventUser eu JOIN UserMaster u ON u.UserId = eu.UserId " +
-                    "WHERE eu.WeddingInfoId = ? AND eu.IsDeleted = 0 AND COALESCE(u.Email, '') <> '' AND eu.UserId IN (" + Ids(vGuestIds) + ")", vAccountId).Rows)
+                    "WHERE eu.WeddingInfoId = ? AND eu.IsDeleted = 0 AND COALESCE(u.Email, '') <> '' AND eu.UserId IN (" + IdList.Join(vGuestIds) + ")", vAccountId).Rows)
                 {
-                    InviteTo(vAccountId, Convert.ToInt32(g["UserId"]), occ, vUserId);
+                    Invite(vAccountId, Convert.ToInt32(g["UserId"]), vOccIds ?? "", 0, 0, vUserId);
                     SqlHelper.Execute("UPDATE OccGuest SET InvitationStatus = 1 WHERE UserId = ? AND WeddingInfoId = ?" + occ, g["UserId"], vAccountId);
                     clsComman.SendMail((string)g["Email"], subject, "Dear " + g["FirstName"] + " " + g["LastName"] + ",\n\n" + template.Rows[0]["EBody"] +
                         "\n\n" + occasions);
@@ -566,7 +555,7 @@ namespace Guest
         {
             return Run(() =>
             {
-                string guests = Ids(vGuestIds), groups = Ids(vGroupIds);
+                string guests = IdList.Join(vGuestIds), groups = IdList.Join(vGroupIds);
                 DataTable asked = SqlHelper.Query("SELECT og.UserId, og.OccId, e.EventName, u.UserToken, " + NotifyOn("eu", 2) + " AS Push" +
                     " FROM OccGuest og JOIN EventMaster e ON e.OccId = og.OccId AND e.IsDeleted = 0 JOIN UserMaster u ON u.UserId = og.UserId JOIN EventUser eu " +
                     "ON eu.UserId = og.UserId AND eu.WeddingInfoId = og.WeddingInfoId AND eu.IsDeleted = 0 WHERE og.WeddingInfoId = ?" + InList("og.OccId", vOccIds) +

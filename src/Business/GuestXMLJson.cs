@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using Common;
 using Newtonsoft.Json.Linq;
 
@@ -57,12 +56,6 @@ namespace Guest
             }
         }
 
-        /// <summary>The positive ids in a list the app sends ("1,2", "[1,2]", "[\"1\"]"), comma-joined for an IN clause.</summary>
-        private static string IdList(string ids)
-        {
-            return string.Join(",", Regex.Matches(ids ?? "", @"\d+").Cast<Match>().Select(m => long.Parse(m.Value)).Where(id => id > 0));
-        }
-
         private static object Date(DateTime date)
         {
             return date == DateTime.MinValue ? null : (object)date;
@@ -98,7 +91,7 @@ namespace Guest
         /// </summary>
         private static string Filtered(Sql members, string occIds, int attend, string search, int groupId, string userIds, int orderBy)
         {
-            string occ = IdList(occIds), users = IdList(userIds), like = "%" + search + "%";
+            string occ = IdList.Join(occIds), users = IdList.Join(userIds), like = "%" + search + "%";
             if (occ != "" || attend > 0)
                 members.Add(" AND eu.UserId IN (SELECT UserId FROM OccGuest o WHERE o.WeddingInfoId = eu.WeddingInfoId" +
                     (occ == "" ? "" : " AND o.OccId IN (" + occ + ")") + " AND (? = 0 OR o.GuestStatus = ? % 4))", attend, attend);
@@ -152,14 +145,14 @@ namespace Guest
         {
             SqlHelper.Execute("INSERT OR IGNORE INTO OccGuest (OccId, UserId, WeddingInfoId, CompCount, MenuId, CreatedBy) SELECT OccId, ?, WeddingInfoId, ?, " +
                 "IFNULL((SELECT OccMenuId FROM OccMenu m WHERE m.OccId = e.OccId AND m.MenuId = ? AND m.MenuId > 0 AND m.IsDeleted = 0), 0), ? " +
-                "FROM EventMaster e WHERE e.WeddingInfoId = ? AND e.IsDeleted = 0" + (occIds == null ? "" : " AND e.OccId IN (" + IdList(occIds) + ")"),
+                "FROM EventMaster e WHERE e.WeddingInfoId = ? AND e.IsDeleted = 0" + (occIds == null ? "" : " AND e.OccId IN (" + IdList.Join(occIds) + ")"),
                 userId, compCount, menuType, createdBy, weddingId);
         }
 
         /// <summary>Takes the members and their companions out of the wedding: out of every occasion, group access and chair.</summary>
         private static int Remove(int weddingId, string userIds)
         {
-            string ids = IdList(userIds), gone = "(SELECT UserId FROM EventUser WHERE WeddingInfoId = ? AND IsDeleted = 1)";
+            string ids = IdList.Join(userIds), gone = "(SELECT UserId FROM EventUser WHERE WeddingInfoId = ? AND IsDeleted = 1)";
             int count = SqlHelper.Execute("UPDATE EventUser SET IsDeleted = 1 WHERE WeddingInfoId = ? AND IsDeleted = 0 AND (UserId IN (" + ids +
                 ") OR ParentId IN (" + ids + "))", weddingId);
             SqlHelper.Execute("DELETE FROM OccGuest WHERE WeddingInfoId = ? AND UserId IN " + gone + "; DELETE FROM UserGroupAccess WHERE WeddingInfoId = ? " +
@@ -187,7 +180,7 @@ namespace Guest
         {
             if (occIds != null)
             {
-                string ids = IdList(occIds);
+                string ids = IdList.Join(occIds);
                 SqlHelper.Execute("DELETE FROM OccGuest WHERE WeddingInfoId = ? AND UserId = ? AND OccId NOT IN (" + ids + "); UPDATE OccChair SET UserId = 0 " +
                     "WHERE UserId = ? AND OccTableId IN (SELECT OccTableId FROM OccTable WHERE WeddingInfoId = ? AND OccId NOT IN (" + ids + "))",
                     weddingId, userId, userId, weddingId);
@@ -209,7 +202,7 @@ namespace Guest
 
         private static string Move(int weddingId, string userIds, int groupId, bool companions)
         {
-            string ids = IdList(userIds);
+            string ids = IdList.Join(userIds);
             return SqlHelper.Success(SqlHelper.Execute("UPDATE EventUser SET EventGroupId = ? WHERE WeddingInfoId = ? AND IsDeleted = 0 AND (UserId IN (" + ids +
                 ")" + (companions ? " OR ParentId IN (" + ids + ")" : "") + ")", groupId, weddingId));
         }
@@ -237,7 +230,7 @@ namespace Guest
                 Directory.CreateDirectory(vOccImagePath);
                 int priority = 0;
                 foreach (DataRow occasion in SqlHelper.Query("SELECT OccName, DefaultImage FROM OccasionMaster WHERE OccasionMasterId IN (" +
-                    IdList(OccList) + ") ORDER BY OccasionMasterId").Rows)
+                    IdList.Join(OccList) + ") ORDER BY OccasionMasterId").Rows)
                 {
                     int occId = SqlHelper.Insert("INSERT INTO EventMaster (WeddingInfoId, EventName, Priority, CreatedBy) VALUES (?,?,?,?)",
                         weddingId, occasion["OccName"], ++priority, vUserId);
@@ -638,7 +631,7 @@ namespace Guest
         public string GetGuestMovePopUpFlag(string vGuestId, int vEventId, int vUserId)
         {
             return Run(() => SqlHelper.Json("SELECT COUNT(*) > 0 AS Flag, COUNT(*) AS Companions FROM EventUser eu WHERE eu.WeddingInfoId = ? AND eu.IsDeleted = 0 " +
-                "AND eu.ParentId IN (" + IdList(vGuestId) + ")" + Visible("eu"), vEventId, vUserId, vUserId));
+                "AND eu.ParentId IN (" + IdList.Join(vGuestId) + ")" + Visible("eu"), vEventId, vUserId, vUserId));
         }
 
         /// <summary>The groups of the wedding the user may see.</summary>
@@ -669,10 +662,10 @@ namespace Guest
             return Run(() =>
             {
                 SqlHelper.Execute("DELETE FROM UserGroupAccess WHERE WeddingInfoId = ? AND UserId = ?; INSERT INTO UserGroupAccess SELECT WeddingInfoId, ?, 1, " +
-                    "EventGroupId, ? FROM EventGroup WHERE WeddingInfoId = ? AND IsDeleted = 0 AND EventGroupId IN (" + IdList(vGroupAcess) + ")",
+                    "EventGroupId, ? FROM EventGroup WHERE WeddingInfoId = ? AND IsDeleted = 0 AND EventGroupId IN (" + IdList.Join(vGroupAcess) + ")",
                     vEventId, vUserId, vUserId, vLUserId, vEventId);
                 SqlHelper.Execute("INSERT INTO UserGroupAccess SELECT WeddingInfoId, ?, 2, OccId, ? FROM EventMaster WHERE WeddingInfoId = ? AND IsDeleted = 0 " +
-                    "AND OccId IN (" + IdList(vOccList) + "); UPDATE EventUser SET RoleId = ? WHERE WeddingInfoId = ? AND UserId = ? AND ? > 0",
+                    "AND OccId IN (" + IdList.Join(vOccList) + "); UPDATE EventUser SET RoleId = ? WHERE WeddingInfoId = ? AND UserId = ? AND ? > 0",
                     vUserId, vLUserId, vEventId, vRoleId, vEventId, vUserId, vRoleId);
                 return GetUserGroupAccess(vUserId, vEventId);
             });

@@ -7,24 +7,6 @@ using Newtonsoft.Json.Linq;
 
 namespace TableChairsMaster
 {
-    /// <summary>Id lists as the app sends them: "1,2", "[1,2]" or [{"key":1},…].</summary>
-    public static class IdList
-    {
-        public static int[] Parse(string list, string key)
-        {
-            string s = (list ?? "").Trim();
-            if (s.StartsWith("["))
-                return JArray.Parse(s).Select(t => Convert.ToInt32((string)(t is JObject ? t[key] : t))).ToArray();
-            return s.Split(',').Where(x => x.Trim() != "").Select(x => Convert.ToInt32(x.Trim())).ToArray();
-        }
-
-        /// <summary>The ids for an SQL "IN (…)"; "0" for none.</summary>
-        public static string In(IEnumerable<int> ids)
-        {
-            return ids.Any() ? string.Join(",", ids) : "0";
-        }
-    }
-
     /// <summary>The tables of an occasion, their chairs and the guests seated on them.</summary>
     public class TableChairsJson : BusinessBase
     {

@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using System.Security.Cryptography;
-using System.Text;
 using Common;
 
 namespace UserMaster
@@ -12,17 +10,6 @@ namespace UserMaster
         private const string UserColumns =
             "UserId, FirstName, LastName, Email, MobileNo, DialingCode, Address, GenderId, DOB, AdultStatus, ImageName";
 
-        private static string Hash(string password)
-        {
-            using (SHA256 sha = SHA256.Create())
-                return BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(password ?? ""))).Replace("-", "");
-        }
-
-        private static string NewOTP()
-        {
-            return new Random().Next(1000, 10000).ToString();
-        }
-
         /// <summary>Creates the unverified user (or renews an unverified one) and mails an OTP.</summary>
         public string StoreUser(string vMobileNo, string vEmail, string vFirstName, string vLastName, string vAddress,
             int vGenderId, DateTime vDob, int vParentId, int vCreatedBy, int vAdultStatus, string vDialingCode, string vPassword)
@@ -31,17 +18,17 @@ namespace UserMaster
             {
                 if (SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE Email = ? AND IsVerified = 1", vEmail) != null)
                     return SqlHelper.Fail("Email already registered");
-                string otp = NewOTP();
+                string otp = clsComman.NewOTP();
                 object userId = SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE Email = ?", vEmail);
                 if (userId == null)
                     userId = SqlHelper.Insert("INSERT INTO UserMaster (MobileNo, Email, FirstName, LastName, Address, GenderId, DOB, " +
                         "ParentId, CreatedBy, AdultStatus, DialingCode, Password, OTP) VALUES (?,?,?,?,?,?,?,?,?,?,?,?,?)",
                         vMobileNo, vEmail, vFirstName, vLastName, vAddress, vGenderId, vDob, vParentId, vCreatedBy,
-                        vAdultStatus, vDialingCode, Hash(vPassword), otp);
+                        vAdultStatus, vDialingCode, clsComman.Hash(vPassword), otp);
                 else
                     SqlHelper.Execute("UPDATE UserMaster SET MobileNo = ?, FirstName = ?, LastName = ?, Address = ?, GenderId = ?, " +
                         "DOB = ?, AdultStatus = ?, DialingCode = ?, Password = ?, OTP = ? WHERE UserId = ?",
-                        vMobileNo, vFirstName, vLastName, vAddress, vGenderId, vDob, vAdultStatus, vDialingCode, Hash(vPassword), otp, userId);
+                        vMobileNo, vFirstName, vLastName, vAddress, vGenderId, vDob, vAdultStatus, vDialingCode, clsComman.Hash(vPassword), otp, userId);
                 clsComman.SendMail(vEmail, "Your wedding app verification code", "Your verification code is " + otp);
                 return SqlHelper.Success(Convert.ToInt32(userId));
             });
@@ -56,7 +43,7 @@ namespace UserMaster
                     return SqlHelper.Fail("Invalid OTP");
                 SqlHelper.Execute("UPDATE UserMaster SET IsVerified = 1, OTP = NULL, Email = COALESCE(?, Email), " +
                     "FirstName = COALESCE(?, FirstName), LastName = COALESCE(?, LastName), Password = COALESCE(?, Password) WHERE UserId = ?",
-                    vEmail, vFirstName, vLastName, vPassword == null ? null : Hash(vPassword), vUserId);
+                    vEmail, vFirstName, vLastName, vPassword == null ? null : clsComman.Hash(vPassword), vUserId);
                 return SqlHelper.Json("SELECT " + UserColumns + " FROM UserMaster WHERE UserId = ?", vUserId);
             });
         }
@@ -66,7 +53,7 @@ namespace UserMaster
         {
             return Run(() =>
             {
-                string otp = NewOTP();
+                string otp = clsComman.NewOTP();
                 SqlHelper.Execute("INSERT OR REPLACE INTO MobileOTP (MobileNo, DialingCode, OTP) VALUES (?,?,?)", vMobileNo, vDialingCode, otp);
                 clsComman.SendSMS(vDialingCode + vMobileNo, "Your wedding app verification code is " + otp);
                 return SqlHelper.Success("OTP sent");
@@ -90,7 +77,7 @@ namespace UserMaster
             return Run(() =>
             {
                 object userId = SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE Email = ? AND Password = ? AND IsVerified = 1",
-                    vEmail, Hash(vPassword));
+                    vEmail, clsComman.Hash(vPassword));
                 if (userId == null)
                     return SqlHelper.Fail("Invalid email or password");
                 SqlHelper.Execute("UPDATE UserMaster SET HashKey = ? WHERE UserId = ?", Guid.NewGuid().ToString("N"), userId);
@@ -120,7 +107,7 @@ namespace UserMaster
                 object userId = SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE Email = ? AND IsVerified = 1", vEmail);
                 if (userId == null)
                     return SqlHelper.Fail("Email not registered");
-                string otp = NewOTP();
+                string otp = clsComman.NewOTP();
                 SqlHelper.Execute("UPDATE UserMaster SET OTP = ? WHERE UserId = ?", otp, userId);
                 clsComman.SendMail(vEmail, "Your wedding app password reset code", "Your password reset code is " + otp);
                 return SqlHelper.Success(Convert.ToInt32(userId));
@@ -139,7 +126,7 @@ namespace UserMaster
 
         public string StoreUserPasswordForget(int vUserId, string vPassword)
         {
-            return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE UserMaster SET Password = ? WHERE UserId = ?", Hash(vPassword), vUserId)));
+            return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE UserMaster SET Password = ? WHERE UserId = ?", clsComman.Hash(vPassword), vUserId)));
         }
 
         public string GetWeddingInfo(int vWeddingInfoId)

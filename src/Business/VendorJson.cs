@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 using System.Web;
 using Common;
 
@@ -39,12 +37,6 @@ namespace Vendor
             List<object> all = new List<object> { vCategoryId, CapacityTo, CapacityTo, CapacityFrom, CapacityFrom };
             all.AddRange(args);
             return Vendors(vEventId, Listed + where, all.ToArray());
-        }
-
-        private static string Hash(string password)
-        {
-            using (SHA256 sha = SHA256.Create())
-                return BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(password ?? ""))).Replace("-", "");
         }
 
         private static object Number(string text)
@@ -174,8 +166,8 @@ namespace Vendor
             {
                 if (SqlHelper.Scalar("SELECT VendorId FROM VendorMaster WHERE Email = ? AND IsVerified = 1", vEmail) != null)
                     return SqlHelper.Fail("Email already registered");
-                string otp = new Random().Next(1000, 10000).ToString();
-                object[] values = { vCompanyName, vFirstName, vLastName, vWebsite, vAddress, vMobileNo, vCountryCode, vCategoryId, Hash(vPassword), vCapacityId, otp, vEmail };
+                string otp = clsComman.NewOTP();
+                object[] values = { vCompanyName, vFirstName, vLastName, vWebsite, vAddress, vMobileNo, vCountryCode, vCategoryId, clsComman.Hash(vPassword), vCapacityId, otp, vEmail };
                 object vendorId = SqlHelper.Scalar("SELECT VendorId FROM VendorMaster WHERE Email = ?", vEmail);
                 if (vendorId == null)
                     vendorId = SqlHelper.Insert("INSERT INTO VendorMaster (CompanyName, FirstName, LastName, Website, Address, MobileNo, CountryCode, CategoryId, " +
@@ -204,7 +196,7 @@ namespace Vendor
         {
             return Run(() =>
             {
-                object vendorId = SqlHelper.Scalar("SELECT VendorId FROM VendorMaster WHERE Email = ? AND Password = ? AND IsVerified = 1", vEmail, Hash(vPassword));
+                object vendorId = SqlHelper.Scalar("SELECT VendorId FROM VendorMaster WHERE Email = ? AND Password = ? AND IsVerified = 1", vEmail, clsComman.Hash(vPassword));
                 return vendorId == null ? SqlHelper.Fail("Invalid email or password") : GetVendorDetails(Convert.ToInt32(vendorId));
             });
         }

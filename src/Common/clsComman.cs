@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Configuration;
 using System.Net.Mail;
+using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -16,6 +17,19 @@ namespace Common
         public string GetURL()
         {
             return ConfigurationManager.AppSettings["SiteURL"];
+        }
+
+        /// <summary>A password as it is stored: its SHA-256, in hex.</summary>
+        public static string Hash(string password)
+        {
+            using (SHA256 sha = SHA256.Create())
+                return BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(password ?? ""))).Replace("-", "");
+        }
+
+        /// <summary>A four-digit one-time password.</summary>
+        public static string NewOTP()
+        {
+            return new Random().Next(1000, 10000).ToString();
         }
 
         /// <summary>Mails through web.config's mailSettings (a pickup folder here; Mono reads only host and sender from them).</summary>
