@@ -121,7 +121,7 @@ namespace WeddingTests
             return sch;
         }
 
-        static JToken ById(int wedding, int sch, int user, int flag = 1, int attend = -1) =>
+        static JToken ById(int wedding, int sch, int user, int flag = 1, int attend = 0) =>
             Rsvp("GetRSVPScheduLeById", wedding, new { Flag = flag, RSVPSchId = sch, UserId = user, FAttend = attend, RemFlag = 0 })["data"];
 
         [Fact]
@@ -134,6 +134,7 @@ namespace WeddingTests
             Assert.Equal(new[] { sch, 1.0, 1, 1 }, Get(list, "RSVPSchId", "ScheduleStatus", "OccCount", "GuestCount"));
             Assert.Equal(new[] { host, 0.0 }, Get(ById(wedding, sch, host).Single(), "UserId", "GuestStatus"));
             Assert.Empty(ById(wedding, sch, host, 1, 1));
+            Assert.Single(ById(wedding, sch, host, 1, 4));
             Assert.Equal(text, (string)Rsvp("GetGuestTemplateDetails", wedding, new { UserId = host, RoleId = 1 })["data"].Single()["RSVPTemplate"]);
             int occ = (int)Occasions(wedding)[0]["OccId"];
             Rsvp("UpdateRSVPSchedule", wedding, new { UserId = host, ETempId = 0, cComment = "New text", RSVPSchId = sch,
@@ -147,7 +148,7 @@ namespace WeddingTests
         }
 
         [Fact]
-        public void GuestSeesOnlyTheRsvpThatAsksThem()
+        public void GuestSeesOnlyTheRsvpThatAsksThemAndIsNotPushedOnceRsvpRequestsAreOff()
         {
             var (host, wedding) = LoginTests.NewWedding();
             int[] guests = Enumerable.Range(0, 2).Select(i =>
@@ -165,6 +166,11 @@ namespace WeddingTests
             Assert.Empty(Seen(guests[1]));
             Assert.Empty(ById(wedding, sch, guests[1]));
             Assert.Single(ById(wedding, sch, host));
+            App.Post("GuestMgntWCF/Service.svc/Guests", new { Function = "StoreUserNotification", UserId = guests[1], NotiTypeId = 2, Status = 0, EventId = wedding });
+            string off = "tok-" + App.Unique();
+            App.Post("UserMasterWCF/UserMasterWCF/Login.svc/Login", new { Function = "StoreUserToken", UserId = guests[1], UserToken = off });
+            Rsvp("RSVPEntryPoint", wedding, new { CurrentJson = Asking("Ask " + off, (int)Occasions(wedding)[0]["OccId"], guests[1]), UserId = host, RSVPSchId = 0, Flag = 0 });
+            Assert.Null(App.LastMessage(off));
         }
 
         [Fact]

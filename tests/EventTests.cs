@@ -150,8 +150,8 @@ namespace WeddingTests
             var (u, w) = Wedding();
             int occ = NewOcc(w, u, "Dinner");
             byte[] image = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
-            string b64 = Convert.ToBase64String(image), name = "occ" + occ + ".png";
-            string Part(string part, string text) => (string)D(new { Function = "StoreEventImage", EventId = occ, ImageName = name, IdString = name, ImagePart = part, BaseImage = text });
+            string b64 = Convert.ToBase64String(image), name = occ + "_IMG_0001.png";
+            string Part(string part, string text) => (string)D(new { Function = "StoreEventImage", EventId = occ, ImageName = "IMG_0001.png", IdString = name, ImagePart = part, BaseImage = text });
             Assert.NotEqual(name, Part("1/2", b64[..100]));
             Assert.Equal(name, Part("2/2", b64[100..]));
             Assert.Equal(image, App.Http.GetByteArrayAsync((string)Occ(occ, w)["ImageUrl"]).Result);

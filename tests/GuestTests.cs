@@ -102,8 +102,8 @@ namespace WeddingTests
             var count = D("GetAllUserCount", new { OccId = occs[1] })[0];
             Assert.Equal((5, 3, 3, 0), ((int)count["Total"], (int)count["Invited"], (int)count["Pending"], (int)count["Attending"]));
             byte[] image = { 1, 2, 3, 250 };
-            string name = "guest" + dan + ".png";
-            D("StoreGuestImage", new { GuestId = dan, ImageName = name, IdString = "g" + dan, ImagePart = "1/1", BaseImage = Convert.ToBase64String(image) });
+            string name = dan + "_guest.png";
+            D("StoreGuestImage", new { GuestId = dan, ImageName = "guest.png", IdString = "g" + dan, ImagePart = "1/1", BaseImage = Convert.ToBase64String(image) });
             Assert.Equal(image, Get("GuestImage/" + name));
             Assert.Equal(name, (string)D("GetGuestDetailsByIdJson", new { GUserId = dan })[0]["ImageName"]);
         }

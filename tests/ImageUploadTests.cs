@@ -44,7 +44,7 @@ namespace WeddingTests
             AccountId = weddingId, UserId = userId, AlbumId = 0 })["data"];
 
         [Fact]
-        public void MyUploadWritesEachFileAndStoresAPhotoRow()
+        public void MyUploadWritesEachFileAndStoresAPhotoRowButRefusesAGuestWithoutTheRight()
         {
             var (userId, weddingId) = LoginTests.NewWedding();
             int album = Album(userId, weddingId);
@@ -52,6 +52,8 @@ namespace WeddingTests
             Assert.Equal(3, answer.Count);
             Assert.Equal(One, Get($"AlbumImage/{album}/a.png"));
             Assert.Equal(Two, Get($"AlbumImage/{album}/b.png"));
+            int guest = TablesAlbumsTests.Guest(weddingId, userId, 0);
+            Assert.Contains("Error :Not allowed to add photos", Post($"MyUpload?UserId={guest}&AlbumId={album}&vEventId={weddingId}", ("c.png", One)));
             var photos = Event(new { Function = "GetAlbumPhotos", AlbumId = album })["data"];
             Assert.Equal(new[] { "a.png", "b.png" }, photos.Select(p => (string)p["PhotoName"]).OrderBy(n => n));
         }

@@ -138,10 +138,10 @@ namespace WeddingTests
             var (_, weddingId) = NewWedding();
             byte[] image = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
             string b64 = Convert.ToBase64String(image);
-            string name = "wedding" + weddingId + ".png", id = "up" + weddingId;
-            var first = Call(new { Function = "StoreWeddingImage", WeddinginfoId = weddingId, ImageName = name, IdString = id, ImagePart = "1/2", BaseImage = b64.Substring(0, 200) });
+            string name = weddingId + "_wedding.png", id = "up" + weddingId;
+            var first = Call(new { Function = "StoreWeddingImage", WeddinginfoId = weddingId, ImageName = "wedding.png", IdString = id, ImagePart = "1/2", BaseImage = b64.Substring(0, 200) });
             Assert.NotEqual(name, (string)first["data"]);
-            var last = Call(new { Function = "StoreWeddingImage", WeddinginfoId = weddingId, ImageName = name, IdString = id, ImagePart = "2/2", BaseImage = b64.Substring(200) });
+            var last = Call(new { Function = "StoreWeddingImage", WeddinginfoId = weddingId, ImageName = "wedding.png", IdString = id, ImagePart = "2/2", BaseImage = b64.Substring(200) });
             Assert.Equal(name, (string)last["data"]);
             Assert.Equal(image, App.Http.GetByteArrayAsync(App.Url + "WeddingImage/" + name).Result);
             Assert.Equal(name, (string)Call(new { Function = "WeddingInfoJson", EventId = weddingId })["data"][0]["ImageName"]);

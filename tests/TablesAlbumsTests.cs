@@ -30,7 +30,7 @@ namespace WeddingTests
         public record Occasion(int UserId, int AccountId, int OccId);
 
         /// <summary>A guest added by the guest service, which invites them to the wedding's occasions.</summary>
-        static int Guest(int wedding, int host, int group, int fav = 0)
+        internal static int Guest(int wedding, int host, int group, int fav = 0)
         {
             int n = App.Unique();
             return (int)App.Post(Guests, new { Function = "StoreGuestDetails", AccountId = wedding, UserId = host, Group = group, GuestTypeId = 3,

@@ -118,7 +118,7 @@ namespace WeddingTests
             Assert.Equal(new[] { "Feb" }, Names(Data("GetTop5PenddingTask", new { AccountId = weddingId, UserId = guest })));
             Assert.Equal(4, Data("GetTop5PenddingTask", new { AccountId = weddingId, UserId = userId }).Count());
 
-            Assert.Equal(2, (int)Data("DeleteBulkTaskMgnt", new { TaskIds = jan + "|" + feb, AccountId = weddingId }));
+            Assert.Equal(2, (int)Data("DeleteBulkTaskMgnt", new { TaskIds = "[" + jan + "," + feb + "]", AccountId = weddingId }));
             Assert.Equal(new[] { "Mar", "May" }, Months(weddingId, 1, 12));
         }
 

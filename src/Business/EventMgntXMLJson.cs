@@ -82,14 +82,16 @@ namespace Event
             return file;
         }
 
+        /// <summary>Joins the image's parts into a file named with the row's id in front (the folder is shared by every wedding).</summary>
         private string StoreImage(string table, string key, int id, string vImageName, string IdString, string ImagePart, string vBaseImage, string vImgPath)
         {
             return Run(() =>
             {
-                if (!clsComman.JoinImagePart(vImgPath, vImageName, IdString, ImagePart, vBaseImage))
+                string file = id + "_" + Path.GetFileName(vImageName);
+                if (!clsComman.JoinImagePart(vImgPath, file, IdString, ImagePart, vBaseImage))
                     return SqlHelper.Success("Part " + ImagePart + " received");
-                SqlHelper.Execute("UPDATE " + table + " SET ImageName = ? WHERE " + key + " = ?", Path.GetFileName(vImageName), id);
-                return SqlHelper.Success(Path.GetFileName(vImageName));
+                SqlHelper.Execute("UPDATE " + table + " SET ImageName = ? WHERE " + key + " = ?", file, id);
+                return SqlHelper.Success(file);
             });
         }
 

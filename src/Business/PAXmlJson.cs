@@ -103,13 +103,18 @@ namespace PhotoAlbum
 
         /// <summary>
         /// A photo the upload service wrote to AlbumImage/{album}/ joins the album, published when a host uploads it and
-        /// waiting for approval when a guest does. Refused to a guest without the right to upload there. Answers the photo's id.
+        /// waiting for approval when a guest does. Answers the photo's id; a guest without the right to upload there gets
+        /// the empty answer with ErrorFlag and ErrorLog set, which is what the upload service checks.
         /// </summary>
         public string StoreAlbumImage(int vAlbumId, string vPhotoName, int vUserId, int vEventId)
         {
-            return Run(() => !May(vAlbumId, vUserId, "PhotoUpload") ? SqlHelper.Fail("Not allowed to add photos to this album") :
-                SqlHelper.Success(SqlHelper.Insert("INSERT INTO AlbumPhoto (AlbumId, PhotoName, Status, CreatedBy) VALUES (?,?,?,?)",
-                    vAlbumId, vPhotoName, May(vAlbumId, vUserId, "0") ? 1 : 0, vUserId)));
+            return Run(() =>
+            {
+                if (!May(vAlbumId, vUserId, "PhotoUpload"))
+                    throw new Exception("Not allowed to add photos to this album");
+                return SqlHelper.Success(SqlHelper.Insert("INSERT INTO AlbumPhoto (AlbumId, PhotoName, Status, CreatedBy) VALUES (?,?,?,?)",
+                    vAlbumId, vPhotoName, May(vAlbumId, vUserId, "0") ? 1 : 0, vUserId));
+            });
         }
 
         /// <summary>The cover the upload service wrote to AlbumCoverImage/{album}/.</summary>

@@ -93,7 +93,8 @@ namespace RSVP
 
         /// <summary>
         /// Stores a schedule (vFlag its ReminderFlag, ParentId the schedule it follows up, 0 for a first ask) for the
-        /// occasions and guests of the JSON, sends its template by push to those guests and marks it sent; answers its id.
+        /// occasions and guests of the JSON, sends its template by push to those guests (but those who turned RSVP requests off)
+        /// and marks it sent; answers its id.
         /// </summary>
         public string RSVPEntryPoint(string vRSVPJson, int vEventId, int vUserId, int ParentId, int vFlag, string vPath)
         {
@@ -107,7 +108,8 @@ namespace RSVP
                 StorePairs(id, json);
                 string title = "RSVP: " + SqlHelper.Scalar("SELECT WeddingName FROM WeddingInfo WHERE WeddingInfoId = ?", vEventId);
                 foreach (DataRow guest in SqlHelper.Query("SELECT DISTINCT u.UserToken FROM RSVPScheduleGuest g JOIN UserMaster u ON u.UserId = g.UserId " +
-                    "WHERE g.RSVPSchId = ?", id).Rows)
+                    "WHERE g.RSVPSchId = ? AND COALESCE((SELECT Status FROM UserNotification n WHERE n.UserId = u.UserId AND n.WeddingInfoId = ? " +
+                    "AND n.NotiTypeId = 2), 1) = 1", id, vEventId).Rows)
                     clsComman.SendPush(vPath, guest[0] as string, title, template);
                 SqlHelper.Execute("UPDATE RSVPSchedule SET ScheduleStatus = 1 WHERE RSVPSchId = ?", id);
                 return SqlHelper.Success(id);
@@ -121,13 +123,14 @@ namespace RSVP
         }
 
         /// <summary>
-        /// One schedule; with vOccGuestFlag 1 its occasions and guests with their answers: only those of GuestStatus vInvStatus
-        /// (all when negative), only the unanswered when vReminderFlag is 1, and only the caller's own when not host or partner.
+        /// One schedule; with vOccGuestFlag 1 its occasions and guests with their answers: only those of vInvStatus, the app's
+        /// FAttend (0 all, 1 attending, 2 not attending, 3 maybe, 4 not answered), only the unanswered when vReminderFlag is 1,
+        /// and only the caller's own when not host or partner.
         /// </summary>
         public string GetRSVPScheduLeById(int vEventId, int vOccGuestFlagId, int RSVPSchId, int vLUserId, int vInvStatus, int vReminderFlag)
         {
             return Run(() => Schedules("s.RSVPSchId = ? AND s.WeddingInfoId = ?", new object[] { RSVPSchId, vEventId }, vOccGuestFlagId != 1 ? null :
-                "(? < 0 OR IFNULL(og.GuestStatus, 0) = ?) AND (? = 0 OR IFNULL(og.GuestStatus, 0) = 0) AND (g.UserId = ? OR EXISTS " +
+                "(? = 0 OR IFNULL(og.GuestStatus, 0) = ? % 4) AND (? = 0 OR IFNULL(og.GuestStatus, 0) = 0) AND (g.UserId = ? OR EXISTS " +
                 "(SELECT 1 FROM EventUser WHERE WeddingInfoId = s.WeddingInfoId AND UserId = ? AND RoleId IN (1, 2) AND IsDeleted = 0))",
                 vInvStatus, vInvStatus, vReminderFlag, vLUserId, vLUserId));
         }

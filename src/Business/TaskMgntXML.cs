@@ -133,11 +133,11 @@ namespace TaskMaster
             return Run(() => SqlHelper.Success(SqlHelper.Execute("DELETE FROM TaskMgnt WHERE TaskId = ? AND WeddingInfoId = ?", vTaskId, vAccountId)));
         }
 
-        /// <summary>Deletes the wedding's tasks whose ids are listed in vTaskIds ("1,2,3" or "1|2|3").</summary>
+        /// <summary>Deletes the wedding's tasks whose ids are listed in vTaskIds ("1,2,3", "1|2|3" or "[1,2,3]").</summary>
         public string DeleteBulkTaskMgnt(string vTaskIds, int vAccountId)
         {
-            return Run(() => SqlHelper.Success(SqlHelper.Execute("DELETE FROM TaskMgnt WHERE WeddingInfoId = ? AND ',' || ? || ',' LIKE '%,' || TaskId || ',%'",
-                vAccountId, (vTaskIds ?? "").Replace('|', ',').Replace(" ", ""))));
+            return Run(() => SqlHelper.Success(SqlHelper.Execute("DELETE FROM TaskMgnt WHERE WeddingInfoId = ? AND TaskId IN (" + IdList.Join(vTaskIds) + ")",
+                vAccountId)));
         }
 
         public string GetTaskdetailsByID(int vTaskId, int vAccountId)
