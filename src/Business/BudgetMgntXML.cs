@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Common;
 using Newtonsoft.Json.Linq;
 
@@ -96,8 +95,7 @@ namespace Budgets
         public string DeleteBudget(string vBudgetIds, int vUpdatedBy, int vAccountId)
         {
             return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE Budget SET IsDeleted = 1, UpdatedBy = ? " +
-                "WHERE WeddingInfoId = ? AND instr(?, ',' || BudgetId || ',') > 0",
-                vUpdatedBy, vAccountId, "," + Regex.Replace(vBudgetIds ?? "", "[^0-9,]", "") + ",")));
+                "WHERE WeddingInfoId = ? AND BudgetId IN (" + IdList.Join(vBudgetIds) + ")", vUpdatedBy, vAccountId)));
         }
 
         public string GetBudgetData(int vAccountId)

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using Common;
+using TableChairsMaster;
 
 namespace Event
 {
@@ -55,25 +56,8 @@ namespace Event
                 vVenueName, vVenueAdd, vUserId);
         }
 
-        /// <summary>Adds tables of a type to the occasion, each with its chairs.</summary>
-        private static void AddTables(int vOccId, int vWeddingInfoId, int vTableType, int vNoOfTable, int vChairsPerTable, int vCreatedBy)
-        {
-            int count = Convert.ToInt32(SqlHelper.Scalar("SELECT COUNT(*) FROM OccTable WHERE OccId = ? AND IsDeleted = 0", vOccId));
-            for (int i = 1; i <= vNoOfTable; i++)
-                SetChairs(SqlHelper.Insert("INSERT INTO OccTable (OccId, WeddingInfoId, TableTypeId, TableName, NoOfChair, CreatedBy) VALUES (?,?,?,?,?,?)",
-                    vOccId, vWeddingInfoId, vTableType, "Table " + (count + i), vChairsPerTable, vCreatedBy), vChairsPerTable);
-        }
-
-        /// <summary>Gives the table exactly chairs 1..count: surplus chairs go (with whoever sat there), missing ones are added.</summary>
-        private static void SetChairs(int vTableId, int count)
-        {
-            SqlHelper.Execute("DELETE FROM OccChair WHERE OccTableId = ? AND ChairNo > ?; " +
-                "WITH RECURSIVE n(x) AS (SELECT IFNULL(MAX(ChairNo), 0) + 1 FROM OccChair WHERE OccTableId = ? UNION ALL SELECT x + 1 FROM n WHERE x < ?) " +
-                "INSERT INTO OccChair (OccTableId, ChairNo) SELECT ?, x FROM n WHERE x <= ?", vTableId, count, vTableId, count, vTableId, count);
-        }
-
         /// <summary>Copies an image into the occasion images folder and makes it the occasion's image; answers the file name.</summary>
-        private static string SetOccImage(int vOccId, string source, string vImgPath)
+        internal static string SetOccImage(int vOccId, string source, string vImgPath)
         {
             string file = vOccId + "_" + Path.GetFileName(source);
             Directory.CreateDirectory(vImgPath);
@@ -152,7 +136,7 @@ namespace Event
 
         public string GetEventTypeMaster()
         {
-            return Run(() => SqlHelper.Json("SELECT * FROM EventTypeMaster ORDER BY EventTypeId"));
+            return GetEventListForSignUpJson();
         }
 
         public string GetEventSubTypeMaster(int vEventTypeId)
@@ -207,7 +191,7 @@ namespace Event
                 }
                 if (source != null && File.Exists(source))
                     SetOccImage(occId, source, vImgPath);
-                AddTables(occId, vAccountId, vTableType, vNoOfTable, vChairsPerTable, vCreatedBy);
+                TableChairsJson.AddTables(occId, vTableType, vNoOfTable, vChairsPerTable, 0, 0, vCreatedBy);
                 return SqlHelper.Success(occId);
             });
         }
@@ -241,7 +225,7 @@ namespace Event
                     vEventId, vAccountId) == 0)
                     return SqlHelper.Fail("Occasion not found");
                 int tables = Convert.ToInt32(SqlHelper.Scalar("SELECT COUNT(*) FROM OccTable WHERE OccId = ? AND IsDeleted = 0", vEventId));
-                AddTables(vEventId, vAccountId, vTableType, vNoOfTable - tables, vChairsPerTable, vCreatedBy);
+                TableChairsJson.AddTables(vEventId, vTableType, vNoOfTable - tables, vChairsPerTable, 0, 0, vCreatedBy);
                 string venue = Convert.ToString(SqlHelper.Scalar("SELECT VenueName FROM VenueMaster WHERE VenueId = ?", venueId));
                 string body = vEventName + (vEventDate == DateTime.MinValue ? "" : " on " + vEventDate.ToString("d MMM yyyy")) +
                     (vEventTime == DateTime.MinValue ? "" : " at " + vEventTime.ToString("HH:mm")) + (venue == "" ? "" : ", " + venue) + " has been updated.";
@@ -717,7 +701,7 @@ namespace Event
         {
             return Run(() =>
             {
-                AddTables(vOccId, vEventId, vTableType, vNoOfTable, vChairsPerTable, vCreatedBy);
+                TableChairsJson.AddTables(vOccId, vTableType, vNoOfTable, vChairsPerTable, 0, 0, vCreatedBy);
                 return SqlHelper.Json("SELECT * FROM OccTable WHERE OccId = ? AND WeddingInfoId = ? AND IsDeleted = 0 ORDER BY OccTableId", vOccId, vEventId);
             });
         }
@@ -725,7 +709,7 @@ namespace Event
         private static string SetTable(int vTableId, int vTableTypeId, int vNoOfChair)
         {
             SqlHelper.Execute("UPDATE OccTable SET TableTypeId = ?, NoOfChair = ? WHERE OccTableId = ?", vTableTypeId, vNoOfChair, vTableId);
-            SetChairs(vTableId, vNoOfChair);
+            TableChairsJson.SetChairs(vTableId, vNoOfChair);
             return SqlHelper.Json("SELECT t.*, (SELECT COUNT(*) FROM OccChair WHERE OccTableId = t.OccTableId) AS Chairs FROM OccTable t WHERE t.OccTableId = ?", vTableId);
         }
 

@@ -49,7 +49,7 @@ namespace Guest
         }
 
         // The push goes only to users who have not turned that kind of notification off for the wedding.
-        private static string NotifyOn(string member, int notiTypeId)
+        internal static string NotifyOn(string member, int notiTypeId)
         {
             return "COALESCE((SELECT Status FROM UserNotification n WHERE n.UserId = " + member + ".UserId AND n.WeddingInfoId = " + member +
                 ".WeddingInfoId AND n.NotiTypeId = " + notiTypeId + "), 1) = 1";

@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Common;
+using Event;
+using UserMaster;
 using Newtonsoft.Json.Linq;
 
 namespace Guest
@@ -21,9 +23,6 @@ namespace Guest
                 "WHERE eu.WeddingInfoId = ? AND u.MobileNo = ? AND eu.GuestTypeId = ? AND eu.IsDeleted = 0",
                 vWeddingInfoId, vPhoneNumber, vGuestTypeId));
         }
-
-        private const string ProfileColumns =
-            "UserId, FirstName, LastName, Email, MobileNo, DialingCode, Address, GenderId, DOB, AdultStatus, ImageName";
 
         private const string MemberColumns = "u.UserId, u.FirstName, u.LastName, u.Email, u.MobileNo, u.DialingCode, u.Address, u.GenderId, " +
             "u.DOB, u.AdultStatus, u.ImageName, eu.RoleId, eu.GuestTypeId, eu.EventGroupId, g.GroupName, eu.ParentId, eu.FavFlag, " +
@@ -227,7 +226,6 @@ namespace Guest
                     weddingId, vUserId, Convert.ToInt32(vUserType), vUserId);
                 if (!string.IsNullOrEmpty(vPartnerName) || !string.IsNullOrEmpty(vPartnerPhone))
                     AddMember(weddingId, vUserId, 2, Convert.ToInt32(vPartnerType), 0, 0, 0, vPartnerName, vPartnerLastName, null, vPartnerPhone, vPartnerCountryCode);
-                Directory.CreateDirectory(vOccImagePath);
                 int priority = 0;
                 foreach (DataRow occasion in SqlHelper.Query("SELECT OccName, DefaultImage FROM OccasionMaster WHERE OccasionMasterId IN (" +
                     IdList.Join(OccList) + ") ORDER BY OccasionMasterId").Rows)
@@ -237,9 +235,7 @@ namespace Guest
                     string source = Path.Combine(vDefOccImagePath, occasion["DefaultImage"].ToString());
                     if (!File.Exists(source))
                         source = Path.Combine(vDefImagePath, "default1.png");
-                    string image = "occ" + occId + Path.GetExtension(source);
-                    File.Copy(source, Path.Combine(vOccImagePath, image), true);
-                    SqlHelper.Execute("UPDATE EventMaster SET ImageName = ? WHERE OccId = ?", image, occId);
+                    EventMgntXMLJson.SetOccImage(occId, source, vOccImagePath);
                 }
                 return SqlHelper.Success(weddingId);
             });
@@ -431,7 +427,7 @@ namespace Guest
 
         public string GetUserDetailsById(int vUserId)
         {
-            return Run(() => SqlHelper.Json("SELECT " + ProfileColumns + " FROM UserMaster WHERE UserId = ?", vUserId));
+            return Run(() => SqlHelper.Json("SELECT " + UserJson.UserColumns + " FROM UserMaster WHERE UserId = ?", vUserId));
         }
 
         /// <summary>A member's details, with CanEdit 1 when the viewer is a host or partner, the member or the member's parent guest.</summary>
@@ -447,7 +443,7 @@ namespace Guest
             {
                 SqlHelper.Execute("UPDATE UserMaster SET FirstName = ?, LastName = ?, Email = ?, MobileNo = ?, DialingCode = ?, AdultStatus = ? WHERE UserId = ?",
                     vFirstName, vLastName, vEmail, vContactNo, vDialingCode, vAdultStatus, vUserId);
-                return SqlHelper.Json("SELECT " + ProfileColumns + " FROM UserMaster WHERE UserId = ?", vUserId);
+                return SqlHelper.Json("SELECT " + UserJson.UserColumns + " FROM UserMaster WHERE UserId = ?", vUserId);
             });
         }
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using Common;
-using TableChairsMaster;
 
 namespace PhotoAlbum
 {
@@ -96,8 +95,7 @@ namespace PhotoAlbum
                 string name = vAlbumId + "_" + Path.GetFileName(vPhotoName);
                 if (!clsComman.JoinImagePart(vImgPath, name, IdString, ImagePart, vBaseImage))
                     return SqlHelper.Success("Part " + ImagePart + " received");
-                return SqlHelper.Success(SqlHelper.Insert("INSERT INTO AlbumPhoto (AlbumId, PhotoName, Status, CreatedBy) VALUES (?,?,?,?)",
-                    vAlbumId, name, May(vAlbumId, vCreatedBy, "0") ? 1 : 0, vCreatedBy));
+                return AddPhoto(vAlbumId, name, vCreatedBy);
             });
         }
 
@@ -112,9 +110,15 @@ namespace PhotoAlbum
             {
                 if (!May(vAlbumId, vUserId, "PhotoUpload"))
                     throw new Exception("Not allowed to add photos to this album");
-                return SqlHelper.Success(SqlHelper.Insert("INSERT INTO AlbumPhoto (AlbumId, PhotoName, Status, CreatedBy) VALUES (?,?,?,?)",
-                    vAlbumId, vPhotoName, May(vAlbumId, vUserId, "0") ? 1 : 0, vUserId));
+                return AddPhoto(vAlbumId, vPhotoName, vUserId);
             });
+        }
+
+        /// <summary>Adds the photo to the album, published when a host adds it; answers its id.</summary>
+        private static string AddPhoto(int albumId, string name, int userId)
+        {
+            return SqlHelper.Success(SqlHelper.Insert("INSERT INTO AlbumPhoto (AlbumId, PhotoName, Status, CreatedBy) VALUES (?,?,?,?)",
+                albumId, name, May(albumId, userId, "0") ? 1 : 0, userId));
         }
 
         /// <summary>The cover the upload service wrote to AlbumCoverImage/{album}/.</summary>

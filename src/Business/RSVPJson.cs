@@ -1,7 +1,8 @@
 using System.Data;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Common;
+using Event;
+using Guest;
 using Newtonsoft.Json.Linq;
 
 namespace RSVP
@@ -51,18 +52,11 @@ namespace RSVP
         /// </summary>
         public string GetRSVPTemplateColumn(string vOccIds, int vEventId)
         {
-            const string member = "(SELECT u.FirstName || ' ' || u.LastName FROM EventUser eu JOIN UserMaster u ON u.UserId = eu.UserId " +
-                "WHERE eu.WeddingInfoId = w.WeddingInfoId AND eu.IsDeleted = 0 AND eu.GuestTypeId = ";
-            return Run(() => SqlHelper.Json("SELECT w.WeddingName, w.WeddingDate, " + member + "1) AS BrideName, " + member + "2) AS GroomName, " +
+            return Run(() => SqlHelper.Json("SELECT w.WeddingName, w.WeddingDate, " + EventMgntXMLJson.Couple("w.WeddingInfoId") + ", " +
                 "e.OccId, e.EventName, e.EventDate, e.EventTime, e.Discription FROM WeddingInfo w " +
                 "JOIN EventMaster e ON e.WeddingInfoId = w.WeddingInfoId AND e.IsDeleted = 0 " +
-                "WHERE w.WeddingInfoId = ? AND (? IN (',,', ',0,') OR instr(?, ',' || e.OccId || ',') > 0) ORDER BY e.Priority, e.EventDate",
-                vEventId, Ids(vOccIds), Ids(vOccIds)));
-        }
-
-        private static string Ids(string list)
-        {
-            return "," + Regex.Replace(list ?? "", "[^0-9,]", "") + ",";
+                "WHERE w.WeddingInfoId = ? AND (? = '' OR " + EventMgntXMLJson.InList("e.OccId") + ") ORDER BY e.Priority, e.EventDate",
+                vEventId, IdList.Join(vOccIds), IdList.Join(vOccIds)));
         }
 
         /// <summary>Stores a template of the kind Flag names, keeping the wedding's newest vKeepCount of that kind; answers its id.</summary>
@@ -108,8 +102,8 @@ namespace RSVP
                 StorePairs(id, json);
                 string title = "RSVP: " + SqlHelper.Scalar("SELECT WeddingName FROM WeddingInfo WHERE WeddingInfoId = ?", vEventId);
                 foreach (DataRow guest in SqlHelper.Query("SELECT DISTINCT u.UserToken FROM RSVPScheduleGuest g JOIN UserMaster u ON u.UserId = g.UserId " +
-                    "WHERE g.RSVPSchId = ? AND COALESCE((SELECT Status FROM UserNotification n WHERE n.UserId = u.UserId AND n.WeddingInfoId = ? " +
-                    "AND n.NotiTypeId = 2), 1) = 1", id, vEventId).Rows)
+                    "JOIN EventUser eu ON eu.UserId = g.UserId AND eu.WeddingInfoId = ? WHERE g.RSVPSchId = ? AND " + GuestXMLJson.NotifyOn("eu", 2),
+                    vEventId, id).Rows)
                     clsComman.SendPush(vPath, guest[0] as string, title, template);
                 SqlHelper.Execute("UPDATE RSVPSchedule SET ScheduleStatus = 1 WHERE RSVPSchId = ?", id);
                 return SqlHelper.Success(id);

@@ -152,7 +152,7 @@ namespace TableChairsMaster
         }
 
         /// <summary>Gives the table chairs numbered 1..count, removing higher ones (their guests lose the seat).</summary>
-        private static void SetChairs(int tableId, int count)
+        internal static void SetChairs(int tableId, int count)
         {
             SqlHelper.Execute("DELETE FROM OccChair WHERE OccTableId = ? AND ChairNo > ?; WITH RECURSIVE n(x) AS (SELECT 1 UNION ALL SELECT x + 1 FROM n WHERE x < ?) " +
                 "INSERT INTO OccChair (OccTableId, ChairNo) SELECT ?, x FROM n WHERE x <= ? AND x NOT IN (SELECT ChairNo FROM OccChair WHERE OccTableId = ?)",

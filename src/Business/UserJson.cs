@@ -7,7 +7,7 @@ namespace UserMaster
     /// <summary>Users: sign-up, OTPs, log-in, forgotten password, and the user's weddings.</summary>
     public class UserJson : BusinessBase
     {
-        private const string UserColumns =
+        internal const string UserColumns =
             "UserId, FirstName, LastName, Email, MobileNo, DialingCode, Address, GenderId, DOB, AdultStatus, ImageName";
 
         /// <summary>Creates the unverified user (or renews an unverified one) and mails an OTP.</summary>
