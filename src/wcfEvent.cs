@@ -333,7 +333,7 @@ namespace WeddingMgntWCF
                         strEvents = GetEventSTDDetails(ocVerification.STDId, ocVerification.AccountId);
                         break;
                     case "StoreSaveTheDateJson":
-                        strEvents = StoreSaveTheDateJson(ocVerification.STDId, ocVerification.CurrentJson);
+                        strEvents = StoreSaveTheDateJson(ocVerification.STDId, ocVerification.CurrentJson, ocVerification.AccountId);
                         break;
                     case "GetTableDetailsUser":
                         strEvents = GetTableDetailsUser(Convert.ToInt32(ocVerification.NTableId),
@@ -574,7 +574,7 @@ namespace WeddingMgntWCF
                 string output = ocPhoto.GetGuestPhotoPublAppData(vReqStatus, vUserId, vEventId, vAlbumId);
                 if (output == string.Empty)
                 {
-                    throw new Exception(ocEvent.ErrorLog);
+                    throw new Exception(ocPhoto.ErrorLog);
                 }
                 return output;
             }
@@ -592,7 +592,7 @@ namespace WeddingMgntWCF
                 string output = ocPhoto.GetPhotoPublishAppData(vReqStatus, vFlag, vAlbumId, vUserId, vEventId);
                 if (output == string.Empty)
                 {
-                    throw new Exception(ocEvent.ErrorLog);
+                    throw new Exception(ocPhoto.ErrorLog);
                 }
                 return output;
             }
@@ -610,7 +610,7 @@ namespace WeddingMgntWCF
                 string output = ocPhoto.UpdatePhotoPubApprStatus(vPhPubApprJson, vUserId, vEventId, RoleId);
                 if (output == string.Empty)
                 {
-                    throw new Exception(ocEvent.ErrorLog);
+                    throw new Exception(ocPhoto.ErrorLog);
                 }
                 return output;
             }
@@ -628,7 +628,7 @@ namespace WeddingMgntWCF
                 string output = ocPhoto.DeletePhotoPubApprStatus(vPhPubApprJson, vUserId, vEventId, RoleId, vAlbumId);
                 if (output == string.Empty)
                 {
-                    throw new Exception(ocEvent.ErrorLog);
+                    throw new Exception(ocPhoto.ErrorLog);
                 }
                 return output;
             }
@@ -647,7 +647,7 @@ namespace WeddingMgntWCF
                 string output = ocSTD.DeleteSTDTemplate(vSTDId, vEventId, vUserId, RoleId);
                 if (output == string.Empty)
                 {
-                    throw new Exception(ocEvent.ErrorLog);
+                    throw new Exception(ocSTD.ErrorLog);
                 }
                 return output;
             }
@@ -665,7 +665,7 @@ namespace WeddingMgntWCF
                 string output = ocPhoto.DeleteAlbumImage(vAlbumId,vPhotoId,vUserId,vEventId, vRoleId);
                 if (output == string.Empty)
                 {
-                    throw new Exception(ocEvent.ErrorLog);
+                    throw new Exception(ocPhoto.ErrorLog);
                 }
                 return output;
             }
@@ -2228,11 +2228,11 @@ namespace WeddingMgntWCF
             }
         }
 
-        public string StoreSaveTheDateJson(int vSTDId, string vSTDJson)
+        public string StoreSaveTheDateJson(int vSTDId, string vSTDJson, int vEventId)
         {
             try
             {
-                string output = ocSTD.StoreSaveTheDateJson(vSTDId, vSTDJson);
+                string output = ocSTD.StoreSaveTheDateJson(vSTDId, vSTDJson, vEventId);
                 if (output == string.Empty)
                 {
                     throw new Exception(ocSTD.ErrorLog);

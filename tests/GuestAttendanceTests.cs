@@ -94,6 +94,7 @@ namespace WeddingTests
             var (host, w, occ, a, b, n) = Wedding();
             int id = (int)D("StoreMailTemplate", new { AccountId = w, ESubject = "Join us " + w, EBody = "Dinner and dancing" });
             Assert.Equal("Join us " + w, (string)D("GetMailTemplateDetails", new { AccountId = w, ETempId = id }).Single()["ESubject"]);
+            G("DeleteGuestDetails", new { GuestId = b, OccId = occ, EventId = w, RoleId = 1, UserId = host });
             Assert.Equal(1, (int)D("SendGuestInvitation", new { GuestIds = a + "," + b, EventIds = occ.ToString(), UserId = host, AccountId = w }));
             string mail = App.LastMail("amy" + n + "@example.com");
             Assert.Contains("Join us " + w, mail);
@@ -106,7 +107,7 @@ namespace WeddingTests
         [Fact]
         public void CompanionsAreCountedPerOccasion()
         {
-            var (host, w, occ, a, _, _) = Wedding();
+            var (host, w, occ, a, b, n) = Wedding();
             D("UpdateOccDetails", new { GuestId = a, ParentId = 0, OccIds = occ.ToString(), UserId = host, EventId = w, GuestType = 3, RoleId = 3, FStatus = 0, Group = 0 });
             JToken Add(string name, string occIds) => D("AddCompanion", new { AccountId = w, UserId = a, ParentId = a, GuestTypeId = 4, RoleId = 3,
                 FirstName = name, LastName = "Ray", OccIds = occIds, AdultStatus = 1, ContactNo = "", Email = "", DialingCode = "", Group = 0, FStatus = 0, Menu = 0, DrinkId = 0 });
@@ -126,6 +127,8 @@ namespace WeddingTests
             Assert.Equal(0, (int)D("GetCompanionTabFlag", new { GuestId = cal, EventId = w, UserId = a })[0]["CompanionTabFlag"]);
             Assert.Equal(w, (int)D("GetCompanionDetails", new { GuestId = cal, GuestTypeId = 4, UserId = a }).Single()["WeddingInfoId"]);
             Assert.Equal(occ, (int)D("GetGuestDrinkMenuOccListForComp", new { GuestId = a, EventId = w }).Single()["OccId"]);
+            Assert.Equal("0", (string)G("AddCompanion", new { AccountId = w, UserId = a, ParentId = a, FirstName = "Ben", OccIds = "", ContactNo = "6" + n })["success"]);
+            Assert.Equal(new[] { b }, Users(D("GetGuestCompanions", new { GuestId = host, AccountId = w })));
         }
 
         [Fact]

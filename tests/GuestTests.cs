@@ -114,7 +114,7 @@ namespace WeddingTests
             var occs = Wedding();
             string both = string.Join(",", occs);
             int gone = Guest("Gus", both), companion = Guest("Gia", both, gone), stays = Guest("Hal", both);
-            Assert.Equal("0", (string)Call("DeleteGuestDetails", new { GuestId = stays, OccId = "0", RoleId = "3", UserId = gone })["success"]);
+            Assert.Equal("0", (string)Call("DeleteGuestDetails", new { GuestId = stays, ParentId = gone, OccId = "0", RoleId = "3", UserId = gone })["success"]);
             Assert.Equal(2, (int)D("DeleteBulkGuest", new { GuestIds = "[" + gone + "]" }));
             foreach (string job in new[] { "GetGuestListJson", "GetGuestOccListJson", "GetEventAllUser", "GetOccWiseUser", "GetAllUser", "GetGuestOccListFilter",
                 "GetEventUserSearch", "GetGuestListForManually" })

@@ -48,7 +48,7 @@ namespace WeddingTests
         {
             var (userId, weddingId) = LoginTests.NewWedding();
             int album = Album(userId, weddingId);
-            var answer = JArray.Parse(Post($"MyUpload?UserId={userId}&AlbumId={album}&vEventId={weddingId}", ("a.png", One), ("b.png", Two)));
+            var answer = JArray.Parse(Post($"MyUpload?UserId={userId}&AlbumId={album}&vEventId={weddingId}", ("a.png", One), ("DCIM/b.png", Two)));
             Assert.Equal(3, answer.Count);
             Assert.Equal(One, Get($"AlbumImage/{album}/a.png"));
             Assert.Equal(Two, Get($"AlbumImage/{album}/b.png"));
@@ -76,7 +76,7 @@ namespace WeddingTests
             var card = Event(new { Function = "GetSaveTheDate", AccountId = weddingId })["data"].Single();
             Assert.Equal(std, (int)card["STDId"]);
             Assert.Equal("card1.png", (string)card["FileName"]);
-            Post($"MySaveTheDate?EventId={weddingId}&UserId={userId}&bSTDId=2&STDId={std}&OldFileName=card1.png", ("card2.png", Two));
+            Post($"MySaveTheDate?EventId={weddingId}&UserId={userId}&bSTDId=2&STDId={std}&OldFileName=card1.png", ("cards/card2.png", Two));
             Assert.Null(Get($"SaveTheDate/{weddingId}/card1.png"));
             Assert.Equal(Two, Get($"SaveTheDate/{weddingId}/card2.png"));
             Assert.Equal("card2.png", (string)Event(new { Function = "GetSaveTheDate", AccountId = weddingId })["data"].Single()["FileName"]);
@@ -86,12 +86,12 @@ namespace WeddingTests
         public void StorePhotoAlbumWithImgMakesANewAlbumThenRenamesItAndReplacesItsCover()
         {
             var (userId, weddingId) = LoginTests.NewWedding();
-            var made = JObject.Parse(Post($"StorePhotoAlbumWithImg?AlbumName=Day&OccId=0&EventId={weddingId}&UserId={userId}&vAlbId=-1", ("cover1.png", One)));
+            var made = JObject.Parse(Post($"StorePhotoAlbumWithImg?AlbumName=Day&OccId=0&EventId={weddingId}&UserId={userId}&vAlbId=-1", ("DCIM/cover1.png", One)));
             int album = (int)made["data"];
             Assert.Equal(One, Get($"AlbumCoverImage/{album}/cover1.png"));
             var details = Event(new { Function = "GetAlbumDetByAlbumId", AlbumId = album })["data"].Single();
             Assert.Equal(("Day", "cover1.png"), ((string)details["AlbumName"], (string)details["CoverImage"]));
-            Post($"StorePhotoAlbumWithImg?AlbumName=Night&OccId=0&EventId={weddingId}&UserId={userId}&vAlbId={album}", ("cover2.png", Two));
+            Post($"StorePhotoAlbumWithImg?AlbumName=Night&OccId=0&EventId={weddingId}&UserId={userId}&vAlbId={album}", ("DCIM/cover2.png", Two));
             details = Event(new { Function = "GetAlbumDetByAlbumId", AlbumId = album })["data"].Single();
             Assert.Equal(("Night", "cover2.png"), ((string)details["AlbumName"], (string)details["CoverImage"]));
         }
@@ -104,7 +104,7 @@ namespace WeddingTests
             int vendor = (int)Tasks(new { Function = "StoreVendor", CompanyName = "Snap", FirstName = "V", LastName = "R", Website = "w", Email = email,
                 Address = "a", mobileno = "700", TaskCatId = 5, Password = "pw", CapacityIds = 0 })["data"];
             JToken Images() => Tasks(new { Function = "GetVendorImg", VendorId = vendor })["data"];
-            Post($"StoreVendorImg?VendorId={vendor}&DeleteImgIds=", ("x.png|2|0", One), ("y.png|1|0", Two));
+            Post($"StoreVendorImg?VendorId={vendor}&DeleteImgIds=", ("DCIM/x.png|2|0", One), ("y.png|1|0", Two));
             var images = Images().OrderBy(i => (int)i["ImageOrder"]).ToArray();
             Assert.Equal(new[] { "y.png", "x.png" }, images.Select(i => (string)i["ImageName"]));
             int x = (int)images[1]["VendorImageId"], y = (int)images[0]["VendorImageId"];
@@ -120,7 +120,7 @@ namespace WeddingTests
             var (userId, weddingId) = LoginTests.NewWedding();
             JObject Story(object r) => App.Post("UserMasterWCF/UserMasterWCF/LoveStoryWCF.svc/LoveStorys", r);
             int entry = (int)Story(new { Function = "StoreLoveStory", EventId = weddingId, Title = "We met", Text = "At a party", UserId = userId, LSMId = 0 })["data"];
-            Post($"StoreLSDImage?EventId={weddingId}&UserId={userId}&LSMID={entry}", ("met.png|x", One));
+            Post($"StoreLSDImage?EventId={weddingId}&UserId={userId}&LSMID={entry}", ("DCIM/met.png|x", One));
             Assert.Equal(One, Get($"LoveStory/{weddingId}/met.png"));
             var row = Story(new { Function = "GetLSMDataById", LSMId = entry, UserId = userId, EventId = weddingId })["data"].Single();
             Assert.Equal("met.png", (string)row["ImageName"]);

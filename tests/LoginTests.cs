@@ -100,6 +100,7 @@ namespace WeddingTests
             Assert.Equal("0", (string)Call(new { Function = "SendOTPForget", Email = "nobody" + App.Unique() + "@example.com" })["success"]);
             var sent = Call(new { Function = "SendOTPForget", Email = user.Email });
             Assert.Equal(user.UserId, (int)sent["data"]);
+            Assert.Equal("0", (string)Call(new { Function = "StoreUserPasswordForget", UserId = user.UserId, Password = "new-pw" })["success"]);
             string otp = Otp(App.LastMail(user.Email));
             Assert.Equal("0", (string)Call(new { Function = "UserOTPVerifyForget", UserId = user.UserId, OTP = otp == "1000" ? "1001" : "1000" })["success"]);
             Assert.Equal("1", (string)Call(new { Function = "UserOTPVerifyForget", UserId = user.UserId, OTP = otp })["success"]);
@@ -182,7 +183,7 @@ namespace WeddingTests
         public void UploadFileWritesTheStream()
         {
             string name = "upload" + App.Unique() + ".bin";
-            var response = App.Http.PostAsync(App.Url + "UserMasterWCF/UserMasterWCF/NewFileUpload.svc/UploadFile?filename=" + name,
+            var response = App.Http.PostAsync(App.Url + "UserMasterWCF/UserMasterWCF/NewFileUpload.svc/UploadFile?filename=DCIM/" + name,
                 new ByteArrayContent(new byte[] { 1, 2, 3 }) { Headers = { { "Content-Type", "application/octet-stream" } } }).Result;
             Assert.Equal("true", response.Content.ReadAsStringAsync().Result);
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(Environment.GetEnvironmentVariable("WEDDING_UPLOADS"), name)));

@@ -6,7 +6,7 @@ CREATE TABLE UserMaster (
     UserId INTEGER PRIMARY KEY AUTOINCREMENT,
     FirstName TEXT, LastName TEXT, Email TEXT, MobileNo TEXT, DialingCode TEXT, Address TEXT,
     GenderId INTEGER DEFAULT 0, DOB TEXT, ParentId INTEGER DEFAULT 0, AdultStatus INTEGER DEFAULT 1,
-    Password TEXT, OTP TEXT, IsVerified INTEGER DEFAULT 0, HashKey TEXT, UserToken TEXT, ImageName TEXT,
+    Password TEXT, OTP TEXT, PasswordReset INTEGER DEFAULT 0, IsVerified INTEGER DEFAULT 0, HashKey TEXT, UserToken TEXT, ImageName TEXT,
     IsDeleted INTEGER DEFAULT 0, CreatedBy INTEGER DEFAULT 0, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
 
 -- OTPs sent by SMS to a mobile number before sign-up.

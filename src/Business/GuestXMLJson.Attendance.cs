@@ -188,13 +188,17 @@ namespace Guest
                 "CreatedBy) VALUES (?,?,?,?,?,?,?)", first, last, contact, email, dialing, adult, createdBy);
         }
 
-        /// <summary>Makes the user a member of the wedding beside its guest, invited to exactly the listed occasions.</summary>
-        private static int Join(int weddingId, int userId, int roleId, int guestTypeId, int groupId, int parentId, int favFlag, string occIds, int createdBy)
+        /// <summary>Makes the user a member of the wedding beside its guest, invited to exactly the listed occasions. A user found by
+        /// contact (byContact) who is already another kind of member there is left as is, and the answer is 0.</summary>
+        private static int Join(int weddingId, int userId, int roleId, int guestTypeId, int groupId, int parentId, int favFlag, string occIds, int createdBy,
+            bool byContact = false)
         {
             string ids = IdList.Join(occIds);
-            SqlHelper.Execute("INSERT INTO EventUser (WeddingInfoId, UserId, RoleId, GuestTypeId, EventGroupId, ParentId, FavFlag, CreatedBy) VALUES (?,?,?,?,?,?,?,?) " +
+            if (SqlHelper.Execute("INSERT INTO EventUser (WeddingInfoId, UserId, RoleId, GuestTypeId, EventGroupId, ParentId, FavFlag, CreatedBy) VALUES (?,?,?,?,?,?,?,?) " +
                 "ON CONFLICT (WeddingInfoId, UserId) DO UPDATE SET RoleId = excluded.RoleId, GuestTypeId = excluded.GuestTypeId, EventGroupId = excluded.EventGroupId, " +
-                "ParentId = excluded.ParentId, FavFlag = excluded.FavFlag, IsDeleted = 0", weddingId, userId, roleId, guestTypeId, groupId, parentId, favFlag, createdBy);
+                "ParentId = excluded.ParentId, FavFlag = excluded.FavFlag, IsDeleted = 0 WHERE ? = 0 OR EventUser.IsDeleted = 1 OR EventUser.ParentId = excluded.ParentId",
+                weddingId, userId, roleId, guestTypeId, groupId, parentId, favFlag, createdBy, byContact ? 1 : 0) == 0)
+                return 0;
             SqlHelper.Execute("DELETE FROM OccGuest WHERE WeddingInfoId = ? AND UserId = ? AND OccId NOT IN (" + ids + ")", weddingId, userId);
             Invite(weddingId, userId, ids, 0, 0, createdBy);
             return userId;
@@ -231,7 +235,9 @@ namespace Guest
             return Run(() =>
             {
                 int id = Join(vEventId, UserFor(vFirstName, vLastName, vContactNo, vEmail, vDialingCode, vAdultStatus, vLUserId),
-                    vRole, vGuestTypeId, vGroupId, vParentId, vFavFlag, vOccIds, vLUserId);
+                    vRole, vGuestTypeId, vGroupId, vParentId, vFavFlag, vOccIds, vLUserId, true);
+                if (id == 0)
+                    return SqlHelper.Fail("Guest already added");
                 SetChoiceByName("Menu", vFoodPref, id, vEventId, vOccIds);
                 SetChoiceByName("Drink", vDrinkPref, id, vEventId, vOccIds);
                 return SqlHelper.Success(id);
@@ -315,14 +321,16 @@ namespace Guest
                         (string)c["DialingCode"], (int?)c["AdultStatus"] ?? 1, vUserId);
                     if (hostsOwn)
                         SqlHelper.Execute("UPDATE UserMaster SET ParentId = ? WHERE UserId = ? AND ParentId = 0", vUserId, id);
-                    ids.Add(Join(vEventId, id, 3, 4, group, vUserId, 0, vOccIds, vUserId));
+                    int joined = Join(vEventId, id, 3, 4, group, vUserId, 0, vOccIds, vUserId, true);
+                    if (joined > 0)
+                        ids.Add(joined);
                 }
                 return SqlHelper.Success(ids);
             });
         }
 
         /// <summary>Adds phone contacts (a JSON array of FirstName, LastName, ContactNo, Email, DialingCode, AdultStatus) as the user's
-        /// companions in the wedding, in the user's group, invited to the listed occasions; answers their UserIds.</summary>
+        /// companions in the wedding, in the user's group, invited to the listed occasions (contacts already there otherwise are skipped); answers their UserIds.</summary>
         public string ImportCompContactUser(string vUserList, int vUserId, int vEventId, string vOccIds)
         {
             return ImportCompanions(vUserList, vUserId, vEventId, vOccIds, false);
@@ -537,9 +545,11 @@ namespace Guest
                     occ + " ORDER BY EventDate, Priority", vAccountId).Rows.Cast<DataRow>().Select(r => ("- " + r["EventName"] + ", " + (r["EventDate"] + " ").Split(' ')[0] + " " + r["EventTime"]).TrimEnd()));
                 int sent = 0;
                 foreach (DataRow g in SqlHelper.Query("SELECT u.UserId, u.FirstName, u.LastName, u.Email FROM EventUser eu JOIN UserMaster u ON u.UserId = eu.UserId " +
-                    "WHERE eu.WeddingInfoId = ? AND eu.IsDeleted = 0 AND COALESCE(u.Email, '') <> '' AND eu.UserId IN (" + IdList.Join(vGuestIds) + ")", vAccountId).Rows)
+                    "WHERE eu.WeddingInfoId = ? AND eu.IsDeleted = 0 AND eu.UserId IN (" + IdList.Join(vGuestIds) + ")", vAccountId).Rows)
                 {
                     Invite(vAccountId, Convert.ToInt32(g["UserId"]), vOccIds ?? "", 0, 0, vUserId);
+                    if (Convert.ToString(g["Email"]) == "")
+                        continue;
                     SqlHelper.Execute("UPDATE OccGuest SET InvitationStatus = 1 WHERE UserId = ? AND WeddingInfoId = ?" + occ, g["UserId"], vAccountId);
                     clsComman.SendMail((string)g["Email"], subject, "Dear " + g["FirstName"] + " " + g["LastName"] + ",\n\n" + template.Rows[0]["EBody"] +
                         "\n\n" + occasions);

@@ -396,7 +396,7 @@ namespace Guest
         {
             return Run(() =>
             {
-                if (vRoleId == 3 && vParentId != vLUserId)
+                if (vRoleId == 3 && Convert.ToInt32(SqlHelper.Scalar("SELECT ParentId FROM EventUser WHERE UserId = ? AND WeddingInfoId = ?", vGuestId, vEventId)) != vLUserId)
                     return SqlHelper.Fail("Not allowed");
                 if (vOccId == 0)
                     return SqlHelper.Success(Remove(vEventId, vGuestId.ToString()));

@@ -14,7 +14,7 @@ namespace TableChairsMaster
             "(SELECT COUNT(*) FROM OccChair c WHERE c.OccTableId = t.OccTableId AND c.UserId > 0) AS Seated FROM OccTable t " +
             "LEFT JOIN TableTypeMaster tt ON tt.TableTypeId = t.TableTypeId LEFT JOIN EventGroup g ON g.EventGroupId = t.EventGroupId WHERE t.IsDeleted = 0 ";
         const string Chairs = "SELECT c.ChairId, c.ChairNo, c.OccTableId, c.UserId, u.FirstName, u.LastName, u.ImageName, eu.GuestTypeId, eu.EventGroupId, " +
-            "c.UserId = ? AS IsMe FROM OccChair c JOIN OccTable t ON t.OccTableId = c.OccTableId LEFT JOIN UserMaster u ON u.UserId = c.UserId " +
+            "c.UserId = ? AND c.UserId > 0 AS IsMe FROM OccChair c JOIN OccTable t ON t.OccTableId = c.OccTableId LEFT JOIN UserMaster u ON u.UserId = c.UserId " +
             "LEFT JOIN EventUser eu ON eu.UserId = c.UserId AND eu.WeddingInfoId = t.WeddingInfoId WHERE c.OccTableId = ? ORDER BY c.ChairNo";
         /// <summary>The guests invited to an occasion who have not declined, with the occasion's OccId as its one argument.</summary>
         internal const string ToSeat = "FROM OccGuest og JOIN EventUser eu ON eu.UserId = og.UserId AND eu.WeddingInfoId = og.WeddingInfoId AND eu.IsDeleted = 0 " +

@@ -76,8 +76,10 @@ namespace UserMaster
         {
             return Run(() =>
             {
-                object userId = SqlHelper.Scalar("SELECT UserId FROM UserMaster WHERE Email = ? AND Password = ? AND IsVerified = 1",
-                    vEmail, clsComman.Hash(vPassword));
+                object userId = null;
+                foreach (DataRow user in SqlHelper.Query("SELECT UserId, Password FROM UserMaster WHERE Email = ? AND IsVerified = 1", vEmail).Rows)
+                    if (clsComman.Verify(vPassword, user["Password"] as string))
+                        userId = user["UserId"];
                 if (userId == null)
                     return SqlHelper.Fail("Invalid email or password");
                 SqlHelper.Execute("UPDATE UserMaster SET HashKey = ? WHERE UserId = ?", Guid.NewGuid().ToString("N"), userId);
@@ -118,15 +120,17 @@ namespace UserMaster
         {
             return Run(() =>
             {
-                if (SqlHelper.Execute("UPDATE UserMaster SET OTP = NULL WHERE UserId = ? AND OTP = ?", vUserId, vOTP) == 0)
+                if (SqlHelper.Execute("UPDATE UserMaster SET OTP = NULL, PasswordReset = 1 WHERE UserId = ? AND OTP = ?", vUserId, vOTP) == 0)
                     return SqlHelper.Fail("Invalid OTP");
                 return SqlHelper.Success(vUserId);
             });
         }
 
+        /// <summary>Replaces the password once the forgotten-password OTP has been verified (UserOTPVerifyForget).</summary>
         public string StoreUserPasswordForget(int vUserId, string vPassword)
         {
-            return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE UserMaster SET Password = ? WHERE UserId = ?", clsComman.Hash(vPassword), vUserId)));
+            return Run(() => SqlHelper.Execute("UPDATE UserMaster SET Password = ?, PasswordReset = 0 WHERE UserId = ? AND PasswordReset = 1",
+                clsComman.Hash(vPassword), vUserId) == 0 ? SqlHelper.Fail("OTP not verified") : SqlHelper.Success(1));
         }
 
         public string GetWeddingInfo(int vWeddingInfoId)

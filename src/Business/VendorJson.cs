@@ -196,7 +196,10 @@ namespace Vendor
         {
             return Run(() =>
             {
-                object vendorId = SqlHelper.Scalar("SELECT VendorId FROM VendorMaster WHERE Email = ? AND Password = ? AND IsVerified = 1", vEmail, clsComman.Hash(vPassword));
+                object vendorId = null;
+                foreach (DataRow vendor in SqlHelper.Query("SELECT VendorId, Password FROM VendorMaster WHERE Email = ? AND IsVerified = 1", vEmail).Rows)
+                    if (clsComman.Verify(vPassword, vendor["Password"] as string))
+                        vendorId = vendor["VendorId"];
                 return vendorId == null ? SqlHelper.Fail("Invalid email or password") : GetVendorDetails(Convert.ToInt32(vendorId));
             });
         }

@@ -26,17 +26,26 @@ namespace Common
                 string root = HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory;
                 string path = Path.Combine(root, ConfigurationManager.AppSettings["DatabasePath"]);
                 bool create = !File.Exists(path);
-                connectionString = "Data Source=" + path + ";Enlist=N";
+                string source = "Data Source=" + path + ";Enlist=N";
                 if (create)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(path));
-                    using (SqliteConnection con = new SqliteConnection(connectionString))
+                    try
                     {
-                        con.Open();
-                        using (SqliteCommand cmd = Command(con, File.ReadAllText(Path.Combine(root, "App_Data/schema.sql"))))
-                            cmd.ExecuteNonQuery();
+                        using (SqliteConnection con = new SqliteConnection(source))
+                        {
+                            con.Open();
+                            using (SqliteCommand cmd = Command(con, File.ReadAllText(Path.Combine(root, "App_Data/schema.sql"))))
+                                cmd.ExecuteNonQuery();
+                        }
+                    }
+                    catch
+                    {
+                        File.Delete(path);   // created again from the schema on the next use
+                        throw;
                     }
                 }
+                connectionString = source;
             }
             SqliteConnection connection = new SqliteConnection(connectionString);
             connection.Open();

@@ -19,17 +19,32 @@ namespace Common
             return ConfigurationManager.AppSettings["SiteURL"];
         }
 
-        /// <summary>A password as it is stored: its SHA-256, in hex.</summary>
+        private const int HashIterations = 100000;
+
+        /// <summary>A password as it is stored: a new random salt and the password's PBKDF2 (HMAC-SHA256) with it, in base64, as "salt:hash".</summary>
         public static string Hash(string password)
         {
-            using (SHA256 sha = SHA256.Create())
-                return BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(password ?? ""))).Replace("-", "");
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password ?? "", 16, HashIterations, HashAlgorithmName.SHA256))
+                return Convert.ToBase64String(kdf.Salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
         }
 
-        /// <summary>A four-digit one-time password.</summary>
+        /// <summary>Whether the password is the one a stored Hash was made from.</summary>
+        public static bool Verify(string password, string stored)
+        {
+            string[] parts = (stored ?? "").Split(':');
+            if (parts.Length != 2)
+                return false;
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password ?? "", Convert.FromBase64String(parts[0]), HashIterations, HashAlgorithmName.SHA256))
+                return Convert.ToBase64String(kdf.GetBytes(32)) == parts[1];
+        }
+
+        /// <summary>A four-digit one-time password from a cryptographic random source.</summary>
         public static string NewOTP()
         {
-            return new Random().Next(1000, 10000).ToString();
+            byte[] random = new byte[4];
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+                rng.GetBytes(random);
+            return (1000 + BitConverter.ToUInt32(random, 0) % 9000).ToString();
         }
 
         /// <summary>Mails through web.config's mailSettings (a pickup folder here; Mono reads only host and sender from them).</summary>

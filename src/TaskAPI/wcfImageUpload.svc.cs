@@ -140,7 +140,7 @@ namespace WeddingMgntWCF
 
                 if (OldFileName != string.Empty)
                 {
-                    string filePath2 = basePath + EventId + "//" + OldFileName;
+                    string filePath2 = basePath + EventId + "//" + System.IO.Path.GetFileName(OldFileName);
                     if (System.IO.File.Exists(filePath2))
                     {
                         System.IO.File.Delete(filePath2);
@@ -195,7 +195,7 @@ namespace WeddingMgntWCF
                         {
                             Dictionary<string, string> retdata2 = new Dictionary<string, string>();
                             retdata2.Add("success", "0");
-                            retdata2.Add("data", parser.ToString());
+                            retdata2.Add("data", "The image could not be read");
                             return giveJson(retdata2);
                         }
                     }
@@ -265,9 +265,10 @@ namespace WeddingMgntWCF
                         }
                         else
                         {
+                            ocPhoto.DeleteAlbumWeb(AlbumId, OccId, EventId, UserId);
                             Dictionary<string, string> retdata = new Dictionary<string, string>();
                             retdata.Add("success", "0");
-                            retdata.Add("data", parser.ToString());
+                            retdata.Add("data", "The image could not be read");
                             return giveJson(retdata);
                         }
                     }
@@ -530,7 +531,7 @@ namespace WeddingMgntWCF
 
                             if (m.Success && m3.Success)
                             {
-                                string[] SC = m3.Value.Split('\\');
+                                string[] SC = m3.Value.Split('\\', '/');
                                 string Fname = SC[SC.Length - 1];
                                 ContentType = m.Value.Trim();
                                 byte[] boundaryBytes = encoding.GetBytes("\r\n" + boundary);
@@ -563,6 +564,7 @@ namespace WeddingMgntWCF
                 catch (Exception er)
                 {
                     ocErrror.GetErrorMessage("parser:" + er.Message, "Wedding");
+                    Success = false;
                     return false;
                 }
             }

@@ -23,7 +23,7 @@ using ErrorHandler;
             try
             {
                 ocErrror.GetErrorMessage("fileName1 :" + filename, "Wedding");
-                var targetFullName = Path.Combine(FolderPath() + @"\MyFile", filename);
+                var targetFullName = Path.Combine(FolderPath() + @"\MyFile", Path.GetFileName(filename));
 
                 var recCount = 0;
                 using (var targetStream = new FileStream(targetFullName, FileMode.Create))

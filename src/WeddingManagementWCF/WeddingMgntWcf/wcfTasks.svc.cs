@@ -588,7 +588,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -606,7 +606,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -624,7 +624,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -642,7 +642,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -660,7 +660,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -678,7 +678,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -696,7 +696,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -732,7 +732,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -750,7 +750,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
@@ -768,7 +768,7 @@ namespace WeddingMgntWCF
                 if (callFuncReturn == string.Empty)
                 {
                     // No Data Exists
-                    throw new Exception(ocTask.ErrorLog);
+                    throw new Exception(ocVendor.ErrorLog);
                 }
                 return callFuncReturn;
             }
