@@ -76,10 +76,7 @@ namespace UserMaster
         {
             return Run(() =>
             {
-                object userId = null;
-                foreach (DataRow user in SqlHelper.Query("SELECT UserId, Password FROM UserMaster WHERE Email = ? AND IsVerified = 1", vEmail).Rows)
-                    if (clsComman.Verify(vPassword, user["Password"] as string))
-                        userId = user["UserId"];
+                object userId = clsComman.Verify(vPassword, SqlHelper.Query("SELECT UserId, Password FROM UserMaster WHERE Email = ? AND IsVerified = 1", vEmail));
                 if (userId == null)
                     return SqlHelper.Fail("Invalid email or password");
                 SqlHelper.Execute("UPDATE UserMaster SET HashKey = ? WHERE UserId = ?", Guid.NewGuid().ToString("N"), userId);

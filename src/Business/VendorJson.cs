@@ -196,10 +196,7 @@ namespace Vendor
         {
             return Run(() =>
             {
-                object vendorId = null;
-                foreach (DataRow vendor in SqlHelper.Query("SELECT VendorId, Password FROM VendorMaster WHERE Email = ? AND IsVerified = 1", vEmail).Rows)
-                    if (clsComman.Verify(vPassword, vendor["Password"] as string))
-                        vendorId = vendor["VendorId"];
+                object vendorId = clsComman.Verify(vPassword, SqlHelper.Query("SELECT VendorId, Password FROM VendorMaster WHERE Email = ? AND IsVerified = 1", vEmail));
                 return vendorId == null ? SqlHelper.Fail("Invalid email or password") : GetVendorDetails(Convert.ToInt32(vendorId));
             });
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Configuration;
@@ -28,14 +29,19 @@ namespace Common
                 return Convert.ToBase64String(kdf.Salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
         }
 
-        /// <summary>Whether the password is the one a stored Hash was made from.</summary>
-        public static bool Verify(string password, string stored)
+        /// <summary>The id (first column) of the row whose Password is a Hash of the password, or null.</summary>
+        public static object Verify(string password, DataTable rows)
         {
-            string[] parts = (stored ?? "").Split(':');
-            if (parts.Length != 2)
-                return false;
-            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password ?? "", Convert.FromBase64String(parts[0]), HashIterations, HashAlgorithmName.SHA256))
-                return Convert.ToBase64String(kdf.GetBytes(32)) == parts[1];
+            foreach (DataRow row in rows.Rows)
+            {
+                string[] parts = (row["Password"] as string ?? "").Split(':');
+                if (parts.Length != 2)
+                    continue;
+                using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password ?? "", Convert.FromBase64String(parts[0]), HashIterations, HashAlgorithmName.SHA256))
+                    if (Convert.ToBase64String(kdf.GetBytes(32)) == parts[1])
+                        return row[0];
+            }
+            return null;
         }
 
         /// <summary>A four-digit one-time password from a cryptographic random source.</summary>
