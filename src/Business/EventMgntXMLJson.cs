@@ -391,7 +391,7 @@ namespace Event
         // Menus and drinks: one implementation for both, {T} the table, {I} its id, {C} the type id (and the guest's choice
         // column in OccGuest), {N} the name, {M} the type list.
 
-        private static string K(bool drink, string sql)
+        private static string MenuOrDrink(bool drink, string sql)
         {
             string[] names = drink ? new[] { "OccDrink", "OccDrinkId", "DrinkId", "DrinkName", "DrinkTypeMaster" }
                 : new[] { "OccMenu", "OccMenuId", "MenuId", "MenuName", "MenuTypeMaster" };
@@ -405,14 +405,14 @@ namespace Event
         /// <summary>The rows among those of the listed types that guests chose, with how many chose each.</summary>
         private static DataTable AssignedTypes(bool drink, int vEventId, int vOccId, string ids)
         {
-            return SqlHelper.Query(K(drink, "SELECT x.{I}, x.OccId, x.{C}, x.{N}, COUNT(*) AS GuestCount FROM {T} x JOIN OccGuest g ON g.{C} = x.{I} " +
+            return SqlHelper.Query(MenuOrDrink(drink, "SELECT x.{I}, x.OccId, x.{C}, x.{N}, COUNT(*) AS GuestCount FROM {T} x JOIN OccGuest g ON g.{C} = x.{I} " +
                 "WHERE x.{I} IN (" + OfTypes + ") GROUP BY x.{I} ORDER BY x.OccId, x.{N}"), vEventId, vOccId, vOccId, IdList.Join(ids));
         }
 
         /// <summary>Adds the listed types to one occasion or (vOccId 0) all of the wedding's, where not there yet.</summary>
         private static int AddTypes(bool drink, int vEventId, int vOccId, string ids)
         {
-            return SqlHelper.Execute(K(drink, "INSERT INTO {T} (OccId, {C}, {N}) SELECT e.OccId, t.{C}, t.{N} FROM EventMaster e JOIN {M} t " +
+            return SqlHelper.Execute(MenuOrDrink(drink, "INSERT INTO {T} (OccId, {C}, {N}) SELECT e.OccId, t.{C}, t.{N} FROM EventMaster e JOIN {M} t " +
                 "WHERE e.WeddingInfoId = ? AND (e.OccId = ? OR ? = 0) AND e.IsDeleted = 0 AND instr(',' || ? || ',', ',' || t.{C} || ',') > 0 " +
                 "AND NOT EXISTS (SELECT 1 FROM {T} x WHERE x.OccId = e.OccId AND x.{C} = t.{C} AND x.IsDeleted = 0)"), vEventId, vOccId, vOccId, IdList.Join(ids));
         }
@@ -420,8 +420,8 @@ namespace Event
         /// <summary>Deletes the rows the condition selects and clears the guests' choice of them.</summary>
         private static int Remove(bool drink, string select, params object[] args)
         {
-            SqlHelper.Execute(K(drink, "UPDATE OccGuest SET {C} = 0 WHERE {C} IN (" + select + ")"), args);
-            return SqlHelper.Execute(K(drink, "UPDATE {T} SET IsDeleted = 1 WHERE {I} IN (" + select + ")"), args);
+            SqlHelper.Execute(MenuOrDrink(drink, "UPDATE OccGuest SET {C} = 0 WHERE {C} IN (" + select + ")"), args);
+            return SqlHelper.Execute(MenuOrDrink(drink, "UPDATE {T} SET IsDeleted = 1 WHERE {I} IN (" + select + ")"), args);
         }
 
         private static int RemoveTypes(bool drink, int vEventId, int vOccId, string ids)
@@ -491,7 +491,7 @@ namespace Event
         /// <summary>The occasion's menus or drinks, with how many guests chose each.</summary>
         private static string OccItems(bool drink, int vOccId)
         {
-            return SqlHelper.Json(K(drink, "SELECT x.*, (SELECT COUNT(*) FROM OccGuest g WHERE g.OccId = x.OccId AND g.{C} = x.{I}) AS GuestCount " +
+            return SqlHelper.Json(MenuOrDrink(drink, "SELECT x.*, (SELECT COUNT(*) FROM OccGuest g WHERE g.OccId = x.OccId AND g.{C} = x.{I}) AS GuestCount " +
                 "FROM {T} x WHERE x.OccId = ? AND x.IsDeleted = 0 ORDER BY x.{N}"), vOccId);
         }
 
@@ -519,13 +519,13 @@ namespace Event
         public string GetOccManuDrink(int vEventId, int vOccId)
         {
             const string sql = "SELECT x.* FROM {T} x JOIN EventMaster e ON e.OccId = x.OccId WHERE e.WeddingInfoId = ? AND x.OccId = ? AND x.IsDeleted = 0 ORDER BY x.{N}";
-            return Run(() => SqlHelper.Success(new { Menu = SqlHelper.Query(K(false, sql), vEventId, vOccId), Drink = SqlHelper.Query(K(true, sql), vEventId, vOccId) }));
+            return Run(() => SqlHelper.Success(new { Menu = SqlHelper.Query(MenuOrDrink(false, sql), vEventId, vOccId), Drink = SqlHelper.Query(MenuOrDrink(true, sql), vEventId, vOccId) }));
         }
 
         /// <summary>The wedding's menus or drinks by name, with the occasions offering each; optionally those whose name holds the search.</summary>
         private static string WeddingItems(bool drink, int vEventId, string search)
         {
-            return SqlHelper.Json(K(drink, "SELECT x.{N}, COUNT(*) AS OccCount, group_concat(x.OccId) AS OccIds, group_concat(x.{I}) AS {I}s, " +
+            return SqlHelper.Json(MenuOrDrink(drink, "SELECT x.{N}, COUNT(*) AS OccCount, group_concat(x.OccId) AS OccIds, group_concat(x.{I}) AS {I}s, " +
                 "group_concat(e.EventName, ', ') AS OccNames FROM {T} x JOIN EventMaster e ON e.OccId = x.OccId WHERE e.WeddingInfoId = ? AND e.IsDeleted = 0 " +
                 "AND x.IsDeleted = 0 AND x.{N} LIKE '%' || ? || '%' GROUP BY x.{N} COLLATE NOCASE ORDER BY x.{N} COLLATE NOCASE"), vEventId, search ?? "");
         }
@@ -555,9 +555,9 @@ namespace Event
         {
             return Run(() =>
             {
-                if (SqlHelper.Scalar(K(drink, "SELECT 1 FROM {T} WHERE OccId = ? AND {N} = ? COLLATE NOCASE AND IsDeleted = 0"), vOccId, name) != null)
+                if (SqlHelper.Scalar(MenuOrDrink(drink, "SELECT 1 FROM {T} WHERE OccId = ? AND {N} = ? COLLATE NOCASE AND IsDeleted = 0"), vOccId, name) != null)
                     return SqlHelper.Fail(name + " already exists");
-                return SqlHelper.Success(SqlHelper.Insert(K(drink, "INSERT INTO {T} (OccId, {C}, {N}, CreatedBy) VALUES (?, IFNULL((SELECT {C} FROM {M} " +
+                return SqlHelper.Success(SqlHelper.Insert(MenuOrDrink(drink, "INSERT INTO {T} (OccId, {C}, {N}, CreatedBy) VALUES (?, IFNULL((SELECT {C} FROM {M} " +
                     "WHERE {N} = ? COLLATE NOCASE), 0), ?, ?)"), vOccId, name, name, vCreatedBy));
             });
         }
@@ -577,9 +577,9 @@ namespace Event
         {
             return Run(() =>
             {
-                if (SqlHelper.Scalar(K(drink, "SELECT 1 FROM {T} WHERE OccId = ? AND {N} = ? COLLATE NOCASE AND {I} <> ? AND IsDeleted = 0"), vOccId, name, id) != null)
+                if (SqlHelper.Scalar(MenuOrDrink(drink, "SELECT 1 FROM {T} WHERE OccId = ? AND {N} = ? COLLATE NOCASE AND {I} <> ? AND IsDeleted = 0"), vOccId, name, id) != null)
                     return SqlHelper.Fail(name + " already exists");
-                return SqlHelper.Success(SqlHelper.Execute(K(drink, "UPDATE {T} SET {N} = ? WHERE {I} = ? AND OccId = ?"), name, id, vOccId));
+                return SqlHelper.Success(SqlHelper.Execute(MenuOrDrink(drink, "UPDATE {T} SET {N} = ? WHERE {I} = ? AND OccId = ?"), name, id, vOccId));
             });
         }
 
@@ -611,25 +611,25 @@ namespace Event
         /// <summary>Renames a menu in every occasion of the wedding.</summary>
         public string UpdateOccasionMenuAll(int vEventId, string vMenuName, int vUpdatedBy, string vOldMenuName)
         {
-            return Run(() => SqlHelper.Success(SqlHelper.Execute(K(false, "UPDATE {T} SET {N} = ? WHERE {I} IN (" + NamedInWedding + ")"), vMenuName, vEventId, vOldMenuName)));
+            return Run(() => SqlHelper.Success(SqlHelper.Execute(MenuOrDrink(false, "UPDATE {T} SET {N} = ? WHERE {I} IN (" + NamedInWedding + ")"), vMenuName, vEventId, vOldMenuName)));
         }
 
         /// <summary>Renames a drink in every occasion of the wedding.</summary>
         public string UpdateOccasionDrinkAll(int vEventId, string vDrinkName, int vUpdatedBy, string vOldDrinkName)
         {
-            return Run(() => SqlHelper.Success(SqlHelper.Execute(K(true, "UPDATE {T} SET {N} = ? WHERE {I} IN (" + NamedInWedding + ")"), vDrinkName, vEventId, vOldDrinkName)));
+            return Run(() => SqlHelper.Success(SqlHelper.Execute(MenuOrDrink(true, "UPDATE {T} SET {N} = ? WHERE {I} IN (" + NamedInWedding + ")"), vDrinkName, vEventId, vOldDrinkName)));
         }
 
         /// <summary>Deletes a menu from every occasion of the wedding; guests who chose it have no menu any more.</summary>
         public string DeleteOccMenuAll(int vEventId, string vMenuName, int vUpdatedBy)
         {
-            return Run(() => SqlHelper.Success(Remove(false, K(false, NamedInWedding), vEventId, vMenuName)));
+            return Run(() => SqlHelper.Success(Remove(false, MenuOrDrink(false, NamedInWedding), vEventId, vMenuName)));
         }
 
         /// <summary>Deletes a drink from every occasion of the wedding; guests who chose it have no drink any more.</summary>
         public string DeleteOccDrinkAll(int vEventId, string vDrinkName, int vUpdatedBy)
         {
-            return Run(() => SqlHelper.Success(Remove(true, K(true, NamedInWedding), vEventId, vDrinkName)));
+            return Run(() => SqlHelper.Success(Remove(true, MenuOrDrink(true, NamedInWedding), vEventId, vDrinkName)));
         }
 
         /// <summary>Marks one of an occasion's menus (OccMenuId) invalid.</summary>

@@ -46,7 +46,7 @@ namespace TaskMaster
             return SqlHelper.Query(TaskSelect + where, all.ToArray());
         }
 
-        private static object[] A(params object[] args)
+        private static object[] Args(params object[] args)
         {
             return args;
         }
@@ -57,7 +57,7 @@ namespace TaskMaster
         }
 
         /// <summary>Dates before 1901 (what the app sends for none) are kept as NULL.</summary>
-        private static object D(DateTime vDate)
+        private static object DateOrNull(DateTime vDate)
         {
             return vDate.Year <= 1900 ? null : (object)vDate;
         }
@@ -100,8 +100,8 @@ namespace TaskMaster
             return Run(() =>
             {
                 int taskId = SqlHelper.Insert("INSERT INTO TaskMgnt (WeddingInfoId, TaskName, TaskPriority, TaskDate, TaskCatId, Note, AssignToId, IsDone, " +
-                    "RemindMe, TaskTime, RemindDate, CreatedBy) VALUES (?,?,?,?,?,?,?,?,?,?,?,?)", vAccountId, vTaskName, vTaskPriority, D(vTaskDate),
-                    vTaskCatId, vNote, vAssignToId, vIsDone, D(vRemindMe), Time(vTaskTime), D(vRemindDate), vUserId);
+                    "RemindMe, TaskTime, RemindDate, CreatedBy) VALUES (?,?,?,?,?,?,?,?,?,?,?,?)", vAccountId, vTaskName, vTaskPriority, DateOrNull(vTaskDate),
+                    vTaskCatId, vNote, vAssignToId, vIsDone, DateOrNull(vRemindMe), Time(vTaskTime), DateOrNull(vRemindDate), vUserId);
                 Notify(vPath, vAssignToId, "New task", vTaskName);
                 return SqlHelper.Success(taskId);
             });
@@ -115,7 +115,7 @@ namespace TaskMaster
             {
                 int changed = SqlHelper.Execute("UPDATE TaskMgnt SET TaskName = ?, TaskPriority = ?, TaskDate = ?, TaskCatId = ?, Note = ?, AssignToId = ?, " +
                     "IsDone = ?, UpdatedBy = ?, RemindMe = ?, TaskTime = ?, RemindDate = ? WHERE TaskId = ? AND WeddingInfoId = ?", vTaskName, vTaskPriority,
-                    D(vTaskDate), vTaskCatId, vNote, vAssignToId, vIsDone, vUpdatedBy, D(vRemindMe), Time(vTaskTime), D(vRemindDate), vTaskId, vAccountId);
+                    DateOrNull(vTaskDate), vTaskCatId, vNote, vAssignToId, vIsDone, vUpdatedBy, DateOrNull(vRemindMe), Time(vTaskTime), DateOrNull(vRemindDate), vTaskId, vAccountId);
                 if (changed > 0)
                     Notify(vPath, vAssignToId, "Task updated", vTaskName);
                 return SqlHelper.Success(changed);
@@ -142,7 +142,7 @@ namespace TaskMaster
 
         public string GetTaskdetailsByID(int vTaskId, int vAccountId)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, " AND t.TaskId = ?", A(vTaskId), -1)));
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, " AND t.TaskId = ?", Args(vTaskId), -1)));
         }
 
         /// <summary>Members of the wedding whose name holds the text, to assign a task to (AssignToId is their UserId).</summary>
@@ -157,61 +157,61 @@ namespace TaskMaster
         /// <summary>Tasks dated from vFromMonth/vFromYear to vToMonth/vToYear.</summary>
         public string GetTaskDetails(int vFromMonth, int vToMonth, int vFromYear, int vToYear, int vAccountId, int vTStatus, string vSearchStr, int vLimit, int vPageNo)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, Months, A(Month(vFromYear, vFromMonth), Month(vToYear, vToMonth)),
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, Months, Args(Month(vFromYear, vFromMonth), Month(vToYear, vToMonth)),
                 vTStatus, vSearchStr, vLimit, vPageNo)));
         }
 
         /// <summary>Tasks assigned to the user, dated in the month range.</summary>
         public string GetTaskDetailsUser(int vFromMonth, int vToMonth, int vFromYear, int vToYear, int vAccountId, int vTStatus, int vUserId)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, Months + Mine, A(Month(vFromYear, vFromMonth), Month(vToYear, vToMonth), vUserId), vTStatus)));
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, Months + Mine, Args(Month(vFromYear, vFromMonth), Month(vToYear, vToMonth), vUserId), vTStatus)));
         }
 
         public string GetUserTask(int vUserId, int vAccountId, int vTStatus)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, Mine, A(vUserId), vTStatus)));
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, Mine, Args(vUserId), vTStatus)));
         }
 
         /// <summary>Dated tasks the user may see (hosts and partners all, others those assigned to them), grouped by month.</summary>
         public string GetMonthlyTaskDetailsNew(int vAccountId, int vTStatus, string vTSearch, int vLimit, int vPageNo, int vUserId)
         {
-            return Run(() => ByMonth(Tasks(vAccountId, Dated + Seen, A(vUserId, vUserId), vTStatus, vTSearch, vLimit, vPageNo)));
+            return Run(() => ByMonth(Tasks(vAccountId, Dated + Seen, Args(vUserId, vUserId), vTStatus, vTSearch, vLimit, vPageNo)));
         }
 
         /// <summary>Dated tasks assigned to the user, grouped by month.</summary>
         public string GetMonthlyTaskDetailsUserNew(int vAccountId, int vTStatus, string vTSearch, int vUserId, int vLimit, int vPageNo)
         {
-            return Run(() => ByMonth(Tasks(vAccountId, Dated + Mine, A(vUserId), vTStatus, vTSearch, vLimit, vPageNo)));
+            return Run(() => ByMonth(Tasks(vAccountId, Dated + Mine, Args(vUserId), vTStatus, vTSearch, vLimit, vPageNo)));
         }
 
         /// <summary>Tasks the user may see dated from vFromDate to vToDate.</summary>
         public string GetTaskDetailsRange(DateTime vFromDate, DateTime vToDate, int vAccountId, int vTStatus, string vSearchStr, int vLimit, int vPageNo, int vUserId)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, Days + Seen, A(vFromDate.ToString("yyyy-MM-dd"), vToDate.ToString("yyyy-MM-dd"), vUserId, vUserId),
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, Days + Seen, Args(vFromDate.ToString("yyyy-MM-dd"), vToDate.ToString("yyyy-MM-dd"), vUserId, vUserId),
                 vTStatus, vSearchStr, vLimit, vPageNo)));
         }
 
         public string GetTaskWithoutDate(int vAccountId, int vTStatus)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, NoDate, A(), vTStatus)));
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, NoDate, Args(), vTStatus)));
         }
 
         /// <summary>The first five pending dated tasks the user may see, soonest first.</summary>
         public string GetTop5PenddingTask(int vAccountId, int vUserId)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, Dated + Seen, A(vUserId, vUserId), 0, null, 5)));
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, Dated + Seen, Args(vUserId, vUserId), 0, null, 5)));
         }
 
         /// <summary>The first five pending tasks without a date the user may see.</summary>
         public string GetTop5PenddingTaskNoDate(int vAccountId, int vUserId)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, NoDate + Seen, A(vUserId, vUserId), 0, null, 5)));
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, NoDate + Seen, Args(vUserId, vUserId), 0, null, 5)));
         }
 
         /// <summary>The first five pending tasks the user may see, dated ones first.</summary>
         public string GetTop5PenddingTaskMix(int vAccountId, int vUserId)
         {
-            return Run(() => SqlHelper.Success(Tasks(vAccountId, Seen, A(vUserId, vUserId), 0, null, 5)));
+            return Run(() => SqlHelper.Success(Tasks(vAccountId, Seen, Args(vUserId, vUserId), 0, null, 5)));
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace TaskMaster
                 where += " AND (" + (vFromDate.Year > 1900 ? "substr(t.TaskDate, 1, 10) BETWEEN ? AND ?" : "t.TaskDate IS NOT NULL") +
                     (vTWDFlag == 1 ? " OR t.TaskDate IS NULL)" : ")");
                 if (vFromDate.Year > 1900)
-                    args.AddRange(A(vFromDate.ToString("yyyy-MM-dd"), vToDate.ToString("yyyy-MM-dd")));
+                    args.AddRange(Args(vFromDate.ToString("yyyy-MM-dd"), vToDate.ToString("yyyy-MM-dd")));
                 return SqlHelper.Success(Tasks(vEventId, where, args.ToArray(), vTaskStatus, vSearchStr, vLimit, vPageNo));
             });
         }
@@ -241,7 +241,7 @@ namespace TaskMaster
             return Run(() =>
             {
                 StringBuilder ics = new StringBuilder("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//WeddingMgnt//Tasks//EN\r\n");
-                foreach (DataRow task in Tasks(vAccountId, Dated, A(), -1).Rows)
+                foreach (DataRow task in Tasks(vAccountId, Dated, Args(), -1).Rows)
                 {
                     string day = task["TaskDate"].ToString().Substring(0, 10).Replace("-", "");
                     ics.Append("BEGIN:VEVENT\r\nUID:task" + task["TaskId"] + "@wedding\r\nDTSTAMP:" + DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'") +
