@@ -171,7 +171,6 @@ INSERT INTO TaskCategoryMaster VALUES
  (1, 'Venue'), (2, 'Catering'), (3, 'Attire'), (4, 'Decoration'), (5, 'Photography'), (6, 'Music'),
  (7, 'Invitations'), (8, 'Transport'), (9, 'Honeymoon'), (10, 'Other');
 
--- Budget, RSVP and love story
 -- A wedding's own budget categories sit beside the shared ones (WeddingInfoId 0); each has a chart colour.
 ALTER TABLE BudgetItemMaster ADD COLUMN WeddingInfoId INTEGER DEFAULT 0;
 ALTER TABLE BudgetItemMaster ADD COLUMN ColorName TEXT;
@@ -194,7 +193,6 @@ CREATE TABLE LoveStory (
     PublishStatus INTEGER DEFAULT 0, Priority INTEGER DEFAULT 0, IsDeleted INTEGER DEFAULT 0,
     CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP, UpdatedBy INTEGER);
 
--- tasks and vendors
 -- A wedding's tasks (TaskDate NULL for a task without a date, TaskTime 'HH:mm'; AssignToId the member's UserId, 0 for nobody).
 CREATE TABLE TaskMgnt (
     TaskId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, TaskName TEXT, TaskPriority INTEGER DEFAULT 0,
@@ -231,7 +229,6 @@ INSERT INTO CapacityMaster VALUES
 CREATE TABLE ImageTypeMaster (ImageTypeId INTEGER PRIMARY KEY, ImageTypeName TEXT);
 INSERT INTO ImageTypeMaster VALUES (1, 'Logo'), (2, 'Cover'), (3, 'Gallery');
 
--- Events: venues, dress codes, save the date
 -- Venues the app offers; StoreEventDetails adds the ones a user types in.
 CREATE TABLE VenueMaster (VenueId INTEGER PRIMARY KEY AUTOINCREMENT, VenueName TEXT, VenueAddress TEXT, CreatedBy INTEGER DEFAULT 0);
 INSERT INTO VenueMaster (VenueName, VenueAddress) VALUES
@@ -253,7 +250,6 @@ CREATE TABLE EventSTD (
     STDId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL, BaseSTDId INTEGER DEFAULT 0, FileName TEXT,
     STDJson TEXT, FavFlag INTEGER DEFAULT 0, SelectFlag INTEGER DEFAULT 0, CreatedBy INTEGER, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
 
--- Tables and albums
 -- Likes of album photos, one per user and photo.
 CREATE TABLE AlbumLike (
     AlbumPhotoId INTEGER NOT NULL, UserId INTEGER NOT NULL, AlbumId INTEGER NOT NULL, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP,
@@ -265,7 +261,6 @@ CREATE TABLE AlbumComment (
 -- Each opening of an album by a user.
 CREATE TABLE AlbumView (AlbumId INTEGER NOT NULL, UserId INTEGER NOT NULL, CreatedDate TEXT DEFAULT CURRENT_TIMESTAMP);
 
--- guest attendance, companions and invitations
 -- Each wedding's invitation mail (one per wedding), sent by SendGuestInvitation.
 CREATE TABLE MailTemplate (
     ETempId INTEGER PRIMARY KEY AUTOINCREMENT, WeddingInfoId INTEGER NOT NULL UNIQUE, ESubject TEXT, EBody TEXT,
@@ -278,7 +273,6 @@ CREATE TABLE UserNotification (
     UserId INTEGER NOT NULL, WeddingInfoId INTEGER NOT NULL, NotiTypeId INTEGER NOT NULL, Status INTEGER DEFAULT 1,
     PRIMARY KEY (UserId, WeddingInfoId, NotiTypeId));
 
--- Guests: adding, listing and grouping guests, and group access
 -- The groups (ItemType 1) and occasions (ItemType 2) a member was given access to; a member with no group rows sees every group.
 CREATE TABLE UserGroupAccess (
     WeddingInfoId INTEGER NOT NULL, UserId INTEGER NOT NULL, ItemType INTEGER NOT NULL, ItemId INTEGER NOT NULL, CreatedBy INTEGER,

@@ -34,7 +34,7 @@ namespace Guest
 
         private static readonly string[] StatusWords = { "has not answered for", "is attending", "is not attending", "may attend" };
 
-        /// <summary>A comma list of ids as SQL text of whole numbers ("" when none).</summary>
+        /// <summary>The condition " AND column IN (ids)" for the listed ids ("" when none are listed).</summary>
         private static string InList(string column, string list)
         {
             string ids = IdList.Join(list);

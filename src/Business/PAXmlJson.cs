@@ -12,7 +12,7 @@ namespace PhotoAlbum
     /// </summary>
     public class PAXmlJson : BusinessBase
     {
-        /// <summary>Whether the user (?) is a host or the partner of album a's wedding.</summary>
+        /// <summary>Whether the user (the ? argument) is a host or the partner of album a's wedding.</summary>
         const string Host = "EXISTS (SELECT 1 FROM EventUser h WHERE h.WeddingInfoId = a.WeddingInfoId AND h.UserId = ? AND h.RoleId IN (1, 2) AND h.IsDeleted = 0)";
         const string Albums = "SELECT a.AlbumId, a.WeddingInfoId, a.OccId, e.EventName, a.AlbumName, a.CoverImage, a.CreatedBy, a.CreatedDate, " +
             "me.PhotoLike, me.PhotoComment, me.PhotoUpload, (SELECT COUNT(*) FROM AlbumPhoto p WHERE p.AlbumId = a.AlbumId AND p.Status = 1 AND p.IsDeleted = 0) AS PhotoCount " +

@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 namespace RSVP
 {
     /// <summary>
-    /// RSVP templates of a wedding and the schedules that send them. A schedule's CurrentJson is
+    /// RSVP templates of a wedding and the schedules that send them. A schedule's RSVPJson (the app's CurrentJson) is
     /// {"EventTempId":n,"RSVPTemplate":"text","ScheduleType":n,"Occasions":[{"OccId":n,"GuestIds":[userId,...]}]};
     /// its occasion and guest pairs are the RSVPScheduleGuest rows.
     /// </summary>
