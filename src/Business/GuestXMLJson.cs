@@ -100,7 +100,7 @@ namespace Guest
                 members.Add(" AND eu.EventGroupId = ?", groupId);
             if (users != "")
                 members.Add(" AND eu.UserId IN (" + users + ")");
-            return members.Add(" ORDER BY " + Orders[Math.Max(0, Math.Min(orderBy, 3) - 1)]).Json();
+            return members.Add(" ORDER BY " + Orders[Math.Max(0, Math.Min(orderBy, Orders.Length) - 1)]).Json();
         }
 
         /// <summary>A count column for GroupCounts: the group's members meeting the condition.</summary>
