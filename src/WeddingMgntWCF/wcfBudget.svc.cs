@@ -187,11 +187,11 @@ namespace WeddingMgntWCF
                 return "GetBudgetData :" + ex.Message;
             }
         }
-        public string GetBudgetDataById(int vEventId, int vAccountId)
+        public string GetBudgetDataById(int vBudgetId, int vAccountId)
         {
             try
             {
-                string FnResult = ocBudget.GetBudgetDataById(vEventId, vAccountId);
+                string FnResult = ocBudget.GetBudgetDataById(vBudgetId, vAccountId);
                 if (FnResult == string.Empty)
                 {
                     throw new Exception(ocBudget.ErrorLog);
