@@ -333,7 +333,7 @@ namespace WeddingMgntWCF
                         strEvents = GetEventSTDDetails(ocVerification.STDId, ocVerification.AccountId);
                         break;
                     case "StoreSaveTheDateJson":
-                        strEvents = StoreSaveTheDateJson(ocVerification.STDId, ocVerification.CurrentJson, ocVerification.AccountId);
+                        strEvents = StoreSaveTheDateJson(ocVerification.STDId, ocVerification.CurrentJson);
                         break;
                     case "GetTableDetailsUser":
                         strEvents = GetTableDetailsUser(Convert.ToInt32(ocVerification.NTableId),
@@ -2228,11 +2228,11 @@ namespace WeddingMgntWCF
             }
         }
 
-        public string StoreSaveTheDateJson(int vSTDId, string vSTDJson, int vEventId)
+        public string StoreSaveTheDateJson(int vSTDId, string vSTDJson)
         {
             try
             {
-                string output = ocSTD.StoreSaveTheDateJson(vSTDId, vSTDJson, vEventId);
+                string output = ocSTD.StoreSaveTheDateJson(vSTDId, vSTDJson);
                 if (output == string.Empty)
                 {
                     throw new Exception(ocSTD.ErrorLog);

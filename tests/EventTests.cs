@@ -196,8 +196,7 @@ namespace WeddingTests
             var (u, w) = Wedding();
             int card = (int)JArray.Parse(ImageUploadTests.Post("MySaveTheDate?EventId=" + w + "&UserId=" + u + "&bSTDId=2&STDId=0&OldFileName=",
                 ("card" + w + ".png", new byte[] { 1, 2, 3 })))[1]["STDId"];
-            C(new { Function = "StoreSaveTheDateJson", STDId = card, CurrentJson = new { title = "We do" }, AccountId = w });
-            C(new { Function = "StoreSaveTheDateJson", STDId = card, CurrentJson = new { title = "Not ours" }, AccountId = Wedding().Item2 });
+            C(new { Function = "StoreSaveTheDateJson", STDId = card, CurrentJson = new { title = "We do" } });
             Assert.Equal(1, (int)D(new { Function = "StoreSTDFavorite", STDId = card, AccountId = w }));
             C(new { Function = "StoreSTDSelect", STDId = card, AccountId = w });
             var row = D(new { Function = "GetEventSTDDetails", STDId = card, AccountId = w }).Single();

@@ -59,10 +59,10 @@ namespace Event
                 "LEFT JOIN SaveTheDateMaster m ON m.BaseSTDId = s.BaseSTDId WHERE s.STDId = ? AND s.WeddingInfoId = ?", new clsComman().GetURL(), vSTDId, vEventId));
         }
 
-        /// <summary>Keeps the wedding's card's current layout JSON.</summary>
-        public string StoreSaveTheDateJson(int vSTDId, string vSTDJson, int vEventId)
+        /// <summary>Keeps the card's current layout JSON.</summary>
+        public string StoreSaveTheDateJson(int vSTDId, string vSTDJson)
         {
-            return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE EventSTD SET STDJson = ? WHERE STDId = ? AND WeddingInfoId = ?", vSTDJson, vSTDId, vEventId)));
+            return Run(() => SqlHelper.Success(SqlHelper.Execute("UPDATE EventSTD SET STDJson = ? WHERE STDId = ?", vSTDJson, vSTDId)));
         }
 
         /// <summary>Turns the card's favourite mark on or off; answers the new mark.</summary>
