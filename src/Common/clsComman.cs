@@ -25,8 +25,13 @@ namespace Common
         /// <summary>A password as it is stored: a new random salt and the password's PBKDF2 (HMAC-SHA256) with it, in base64, as "salt:hash".</summary>
         public static string Hash(string password)
         {
-            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password ?? "", 16, HashIterations, HashAlgorithmName.SHA256))
-                return Convert.ToBase64String(kdf.Salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
+            return Hash(password, RandomBytes(16));
+        }
+
+        private static string Hash(string password, byte[] salt)
+        {
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password ?? "", salt, HashIterations, HashAlgorithmName.SHA256))
+                return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
         }
 
         /// <summary>The id (first column) of the row whose Password is a Hash of the password, or null.</summary>
@@ -34,23 +39,26 @@ namespace Common
         {
             foreach (DataRow row in rows.Rows)
             {
-                string[] parts = (row["Password"] as string ?? "").Split(':');
-                if (parts.Length != 2)
-                    continue;
-                using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password ?? "", Convert.FromBase64String(parts[0]), HashIterations, HashAlgorithmName.SHA256))
-                    if (Convert.ToBase64String(kdf.GetBytes(32)) == parts[1])
-                        return row[0];
+                string stored = row["Password"] as string ?? "";
+                int colon = stored.IndexOf(':');
+                if (colon > 0 && Hash(password, Convert.FromBase64String(stored.Substring(0, colon))) == stored)
+                    return row[0];
             }
             return null;
+        }
+
+        private static byte[] RandomBytes(int count)
+        {
+            byte[] random = new byte[count];
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+                rng.GetBytes(random);
+            return random;
         }
 
         /// <summary>A four-digit one-time password from a cryptographic random source.</summary>
         public static string NewOTP()
         {
-            byte[] random = new byte[4];
-            using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
-                rng.GetBytes(random);
-            return (1000 + BitConverter.ToUInt32(random, 0) % 9000).ToString();
+            return (1000 + BitConverter.ToUInt32(RandomBytes(4), 0) % 9000).ToString();
         }
 
         /// <summary>Mails through web.config's mailSettings (a pickup folder here; Mono reads only host and sender from them).</summary>
